@@ -1,0 +1,34 @@
+using FishNet.Component.Animating;
+using FishNet.Component.Ownership;
+using FishNet.Connection;
+using FishNet.Object;
+using UnityEngine;
+
+public class Attacking : States
+{
+    public Attacking(EnemyAI enemyAI) : base(enemyAI) { }
+
+    // Server, Client
+    public override void Tick()   // Gets called every frame by the enemyAI.
+    {
+        //makes target always face player
+        enemyAI.TurnTowardsTarget(enemyAI.player.transform.position);
+        enemyAI.Move(enemyAI.player.gameObject.transform.position);
+
+        if (Time.time >= enemyAI.timeOfLastAttack + enemyAI.attackDelay)
+        //fires bullet	
+        {
+            // The bullet is created with the ship's rotation but is given no launch or velocity
+            // here.
+            Object.Instantiate(enemyAI.bulletPrefab, enemyAI.transform.position, enemyAI.transform.rotation);
+            enemyAI.timeOfLastAttack = Time.time;
+        }
+
+        //Attack/Chase Method start
+        if (Vector3.Distance(enemyAI.transform.position, enemyAI.player.position) > enemyAI.attackDistance)
+            enemyAI.SetState(new Chasing(enemyAI));	
+
+        //Attack/Chase Method End
+    }
+
+}
