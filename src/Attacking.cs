@@ -1,5 +1,3 @@
-using FishNet.Component.Animating;
-using FishNet.Component.Ownership;
 using FishNet.Connection;
 using FishNet.Object;
 using UnityEngine;

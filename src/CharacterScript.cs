@@ -2,7 +2,7 @@ using System.Collections.Generic;
 using System.Linq;
 using System.Runtime.CompilerServices;
 using UnityEngine;
-using static GlobalData;
+using GlobalData;
 
 /// <summary>
 /// This script is to illustrates various mechanics as well as to give an example of how the character will work. Nothing networked is to be done here, networking stuff is to be seperate.

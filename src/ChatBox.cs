@@ -6,8 +6,7 @@ using UnityEngine;
 using UnityEngine.UI;
 using TMPro;
 using UnityEngine.EventSystems;
-using UnityEngine.SocialPlatforms;
-using static GlobalData;
+using GlobalData;
 
 /// <summary>
 /// Chat window that keeps up to MAX_CHAT_MESSAGES lines per channel and shows one channel at a

@@ -1,7 +1,7 @@
 using System;
 using System.Collections.Generic;
 using UnityEngine;
-using static GlobalData;
+using GlobalData;
 
 public class DischargeGenerator : MonoBehaviour
 {

@@ -1,7 +1,7 @@
 using System.Collections.Generic;
 using UnityEngine;
 using UnityEngine.EventSystems;
-using static GlobalData;
+using GlobalData;
 
 /// <summary>
 /// Places one prefab per known system of galaxy 0, and pans and zooms the parent transform.

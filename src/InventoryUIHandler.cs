@@ -3,9 +3,8 @@ using System.Collections.Generic;
 using UnityEngine;
 using UnityEngine.UI;
 
-using static GlobalData;
+using GlobalData;
 using UnityEngine.EventSystems;
-using FishNet.Transporting;
 
 /// <summary>
 /// Inventory window: builds a tile for each owned item, drags a copy of a tile, and opens the

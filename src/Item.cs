@@ -1,4 +1,4 @@
-using static GlobalData;
+using GlobalData;
 
 //This is a base class and should be used for all Items except, perhaps weapons, shields and generators
 public class Item

@@ -2,7 +2,7 @@ using FishNet.Connection;
 using FishNet.Managing;
 using FishNet.Object;
 using GlobalData;
-using NebulaGrid;
+using static NebulaGrid;
 using System;
 using System.Collections.Generic;
 using System.Text.RegularExpressions;

@@ -1,12 +1,8 @@
 using System.Threading;
 using FishNet.Connection;
 using FishNet.Object;
-using FishNet.Component.Spawning;
-using FishNet.Object.Synchronizing;
-using FishNet.Transporting;
 using UnityEngine;
-using static GlobalData;
-using UiElements;
+using GlobalData;
 
 /// <summary>
 /// Local player's input and camera. Key presses go to the server through connectionManager.check
@@ -43,11 +39,11 @@ public class PlayerControl : ControllerParent
     [SerializeField] private float minZoom = 2.5f;
     [SerializeField] private float maxZoom = 8f;
 
-    public void SetPlayerState(GlobalData.PlayerState playerState)
+    public void SetPlayerState(PlayerState playerState)
     {
         this.playerState = playerState;
     }
-    public GlobalData.PlayerState GetPlayerState()
+    public PlayerState GetPlayerState()
     {
         return this.playerState;
     }

@@ -40,6 +40,7 @@ public enum PlayerState
 /// </summary>
 public enum pProp
 {
+    None = -1,
     ImageID,
     InheritVelocity,
     ParticleFade,

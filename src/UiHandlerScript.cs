@@ -4,9 +4,7 @@ using UnityEngine.UI;
 using FishNet;
 using FishNet.Connection;
 using FishNet.Managing;
-using FishNet.Object.Synchronizing;
 using TMPro;
-using FishNet.Example;
 
 /// <summary>
 /// Central switchboard for showing and hiding the game's screens and ship windows.

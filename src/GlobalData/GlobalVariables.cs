@@ -3,7 +3,6 @@ using System.Net.NetworkInformation;
 using System.Numerics;
 using System.Text;
 using FishNet.Serializing;
-using FishNet.Object.Synchronizing;
 using Firebase.Auth;
 using UnityEngine;
 

@@ -1,5 +1,4 @@
 using System.Numerics;
-using FishNet.Object.Synchronizing;
 using FishNet.Serializing;
 using UnityEngine;
 
@@ -75,6 +74,10 @@ namespace GlobalData {
         Help,
         Affiliation = -4,
         SystemEvent = -5,
+        System = -6,
+        Global = -7,
+        Team = -8,
+        Galaxy = -9,
     }
 
     // *********** General Items and Inventory *************

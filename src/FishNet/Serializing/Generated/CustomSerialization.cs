@@ -1,9 +1,7 @@
 using System.Runtime.InteropServices;
 using FishNet.Serializing.Helping;
-using FishNet.Transporting;
 using GlobalData;
 using UnityEngine;
-using UnityEngine.SocialPlatforms;
 
 namespace FishNet.Serializing.Generated
 {
