@@ -16,9 +16,8 @@ public class Attacking : States
         if (Time.time >= enemyAI.timeOfLastAttack + enemyAI.attackDelay)
         //fires bullet	
         {
-            // The bullet is created with the ship's rotation but is given no launch or velocity
-            // here.
-            Object.Instantiate(enemyAI.bulletPrefab, enemyAI.transform.position, enemyAI.transform.rotation);
+            GameObject bullet = Object.Instantiate(enemyAI.bulletPrefab, enemyAI.transform.position, enemyAI.transform.rotation);
+            bullet.GetComponent<Bullet>().Launch(enemyAI.transform.up);
             enemyAI.timeOfLastAttack = Time.time;
         }
 

@@ -400,6 +400,7 @@ private bool CreateObjectFromPacket(ObjectTypes type, byte[] packet)
                 if (connMan.playerControl.PlayerShip.ObjectID == obj.objectID)
                     return true;
                     StarShipObject ship = dynamicObjectGenerator.NewStarShipObject(obj);
+                    AddEngineParticle(ship.gameObject, ((ThrusterItem)ThrusterListScript.thrusters[0]).ThrusterAnimationID);
                     ship.transform.parent = systemParent.transform;
                     AddNewDynamicObjectToSystem(ship);
                 
@@ -574,7 +575,10 @@ private bool CreateObjectFromPacket(ObjectTypes type, byte[] packet)
                 updatingShip.RotationAcceleration = obj.objectAngularRot;
                 updatingShip.Weight = obj.objectWeight;
                 if (updatingShip.SpriteId != obj.spriteID)
-                    updatingShip.Acceleration = obj.spriteID;
+                {
+                    updatingShip.SpriteId = obj.spriteID;
+                    updatingShip.Renderer.sprite = dynamicObjectGenerator.shipSprites[obj.spriteID];
+                }
             }
             break;
         case ObjectTypes.Fighter:
@@ -670,6 +674,7 @@ private bool CreateObjectFromPacket(ObjectTypes type, byte[] packet)
             // A new ship is not added to dynamicObjects, matching how the player ship is kept
             // apart from other ships.
             StarShipObject star = dynamicObjectGenerator.NewStarShipObject(GlobalVariables.ToObjectInfo<StarShipObjectPacket>(packet));
+            AddEngineParticle(star.gameObject, ((ThrusterItem)ThrusterListScript.thrusters[0]).ThrusterAnimationID);
             return star;
         }
 

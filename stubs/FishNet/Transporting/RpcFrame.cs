@@ -26,7 +26,7 @@ namespace FishNet.Transporting
             foreach (AssemblyName reference in Assembly.GetEntryAssembly()?.GetReferencedAssemblies() ?? Array.Empty<AssemblyName>())
             {
                 try { Assembly.Load(reference); }
-                catch (IOException) { }
+                catch (Exception e) when (e is IOException || e is BadImageFormatException) { }
             }
             Engine.RunInitializers();
         }

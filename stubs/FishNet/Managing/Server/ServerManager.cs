@@ -7,7 +7,8 @@
 //   server.OnServerRpc += (conn, behaviourType, method, args) => ...;
 //       // e.g. (conn, "LoginCheck", "RequestNewCharacter", { "Ann", 1 }): the [ServerRpc]'s arguments
 //       // without its NetworkConnection parameter; conn is the caller.
-//   server.StartConnection(7770);                        // on 127.0.0.1; 0 picks a free port, then read server.Port
+//   server.StartConnection(7770);                        // on 127.0.0.1; 0 picks a free port, then read server.Port;
+//                                                        // false if already started, throws SocketException if the port is taken
 //   server.SendTargetRpc(conn, "LoginCheck", "RespondToClient", 0);       // arguments without the leading conn
 //   server.SendObserversRpc("LoginCheck", "ServerToClientsMessage", "Ann: hi", ChatChannel.Global);
 //   server.StopConnection();                             // closes every client; they see the disconnect
