@@ -78,7 +78,7 @@ public class DynamicObjectGenerator : MonoBehaviour
         var shipObject = ObjectGameObject();
         var shipObjectScript = shipObject.AddComponent<AiStaiton>();
 
-        shipObjectScript.objectType = GlobalData.ObjectTypes.Starbase;
+        shipObjectScript.objectType = GlobalData.ObjectTypes.AiStation;
         shipObjectScript.Renderer = shipObject.AddComponent<SpriteRenderer>();
         shipObjectScript.SpriteId = starBaseObjectPacket.spriteID;
 
