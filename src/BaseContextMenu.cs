@@ -42,7 +42,7 @@ public class BaseContextMenu : MonoBehaviour
             Button button = Instantiate(buttonPrefab, menuPanel);
             button.gameObject.SetActive(true);
             button.name = action.actionName;
-            button.GetComponentInChildren<TextMeshProUGUI>().text = string.IsNullOrEmpty(action.groupName) ? action.actionName : action.groupName + ": " + action.actionName;
+            button.GetComponentInChildren<TextMeshProUGUI>(true).text = string.IsNullOrEmpty(action.groupName) ? action.actionName : action.groupName + ": " + action.actionName;
             button.onClick.AddListener(() => { action.InvokeAction(action.actionParameter); CloseMenu(); });
         }
 

@@ -151,7 +151,7 @@ namespace UnityEngine
     /// <summary>Kept in a file, prefs.json, in Folder.</summary>
     public static class PlayerPrefs
     {
-        public static string Folder = Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.ApplicationData), "SpaceGame");
+        public static string Folder = Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.ApplicationData, Environment.SpecialFolderOption.DoNotVerify), "SpaceGame");
         static Dictionary<string, object> Load()
         {
             string file = Path.Combine(Folder, "prefs.json");
