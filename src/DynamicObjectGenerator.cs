@@ -88,6 +88,7 @@ public class DynamicObjectGenerator : MonoBehaviour
 
         shipObjectScript.objectID = starBaseObjectPacket.objectID;
         shipObjectScript.objectName = starBaseObjectPacket.name;
+        shipObjectScript.name = starBaseObjectPacket.name;
 
         shipObjectScript.MaxVelocity = starBaseObjectPacket.objectMaxVel;
         shipObjectScript.truePosition = new Vector3(starBaseObjectPacket.position.x, starBaseObjectPacket.position.y, -4.0f);
@@ -113,6 +114,7 @@ public class DynamicObjectGenerator : MonoBehaviour
 
         shipObjectScript.objectID = starBaseObjectPacket.objectID;
         shipObjectScript.objectName = starBaseObjectPacket.name;
+        shipObjectScript.name = starBaseObjectPacket.name;
 
         shipObjectScript.MaxVelocity = starBaseObjectPacket.objectMaxVel;
         shipObjectScript.truePosition = new Vector3(starBaseObjectPacket.position.x, starBaseObjectPacket.position.y, -4.0f);

@@ -20,6 +20,7 @@ sealed class Game : IDisposable
     {
         InstanceFinder.ClientManager.StopConnection();
         Engine.Reset();
+        ObjectParent.onClicked.RemoveAllListeners();
         PlayerPrefs.Folder = Path.Combine(Path.GetTempPath(), "spacegame-tests-prefs");
         if (Directory.Exists(PlayerPrefs.Folder)) Directory.Delete(PlayerPrefs.Folder, true);
         if (withServer)

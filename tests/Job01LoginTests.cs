@@ -12,7 +12,7 @@ public class Job01LoginTests
 
         game.Do("type LoginScreen/Panel/Username test@test.test");
         game.Do("type LoginScreen/Panel/Password test.test");
-        game.Do("click LoginScreen/Panel/Login");
+        Commands.Apply("click LoginScreen/Panel/Login");
         Assert.Equal("Logging in...", game.Text("LoginScreen/Panel/InfoPanel/Text"));
         Assert.True(game.Until(() => game.Text("LoginScreen/Panel/InfoPanel/Text") == "Login approved"));
     }

@@ -24,7 +24,7 @@ public class Job23GoogleSignInTests
             login.AuthenticateWithFirebase(Part("{\"alg\":\"none\"}") + "." + Part("{\"uid\":\"pilot-7\",\"name\":\"Ann\"}") + ".sig");
             login.AuthenticateWithFirebase("not-a-token");
             login.SignInWithGoogle();
-            TestKit.RunUntil(() => logs.Count >= 4);
+            TestKit.RunUntil(() => logs.Contains("User signed in successfully: Ann (pilot-7)") && logs.Exists(l => l.StartsWith("SignInWithCustomTokenAsync encountered")));
 
             Assert.Contains("User signed in successfully: Ann (pilot-7)", logs);
             Assert.Contains(logs, l => l.StartsWith("SignInWithCustomTokenAsync encountered an error: "));

@@ -21,6 +21,7 @@ namespace UnityEngine.EventSystems
     public interface IScrollHandler : IEventSystemHandler { void OnScroll(PointerEventData eventData); }
     public interface ISelectHandler : IEventSystemHandler { void OnSelect(BaseEventData eventData); }
     public interface IDeselectHandler : IEventSystemHandler { void OnDeselect(BaseEventData eventData); }
+    public interface IUpdateSelectedHandler : IEventSystemHandler { void OnUpdateSelected(BaseEventData eventData); }
 
     public class UIBehaviour : MonoBehaviour { }
 
@@ -97,6 +98,7 @@ namespace UnityEngine.EventSystems
         GameObject hovered;
 
         void OnEnable() { if (current == null) current = this; }
+        void Update() => Send<IUpdateSelectedHandler>(currentSelectedGameObject, h => h.OnUpdateSelected(new BaseEventData(this)));
         void OnDisable() { if (current == this) current = null; }
 
         public void SetSelectedGameObject(GameObject selected) => SetSelectedGameObject(selected, new BaseEventData(this));

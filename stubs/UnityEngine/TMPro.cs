@@ -22,7 +22,7 @@ namespace TMPro
 
     public class TextMeshProUGUI : TMP_Text { }
 
-    public class TMP_InputField : Selectable, IPointerClickHandler
+    public class TMP_InputField : Selectable, IPointerClickHandler, IUpdateSelectedHandler
     {
         [Serializable] public class SubmitEvent : UnityEvent<string> { }
         [Serializable] public class SelectionEvent : UnityEvent<string> { }
@@ -53,14 +53,16 @@ namespace TMPro
         public bool isFocused => Selected;
 
         void Awake() { if (textComponent != null) textComponent.text = m_Text + "\u200B"; }
-        void Update()
+        /// <summary>The event system hands the selected field the keys before the scripts' Updates run.</summary>
+        public void OnUpdateSelected(BaseEventData eventData)
         {
-            if (Selected && (Input.GetKeyDown(KeyCode.Return))) { onSubmit.Invoke(m_Text); onEndEdit.Invoke(m_Text); }
+            if (selectedFrame < Time.frameCount && Input.GetKeyDown(KeyCode.Return)) { onSubmit.Invoke(m_Text); onEndEdit.Invoke(m_Text); }
         }
         public void ActivateInputField() => Select();
         public void DeactivateInputField() { }
         public virtual void OnPointerClick(PointerEventData eventData) { }
-        public override void OnSelect(BaseEventData eventData) => onSelect.Invoke(m_Text);
+        int selectedFrame = -1;
+        public override void OnSelect(BaseEventData eventData) { selectedFrame = Time.frameCount; onSelect.Invoke(m_Text); }
         public override void OnDeselect(BaseEventData eventData) { onEndEdit.Invoke(m_Text); onDeselect.Invoke(m_Text); }
     }
 
