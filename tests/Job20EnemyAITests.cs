@@ -1,0 +1,70 @@
+using System.Collections.Generic;
+using System.Linq;
+using UnityEngine;
+using Xunit;
+
+public class Job20EnemyAITests
+{
+    [Fact]
+    public void LabEnemyIdlesPatrolsChasesAttacksWithLaunchedBulletsAndRoams()
+    {
+        Engine.Reset();
+        Scenes.BuildLab();
+        var ai = Engine.FindPath("EnemyShip").GetComponent<EnemyAI>();
+        var target = Engine.FindPath("Target").transform;
+        var states = new List<string>();
+        bool RunUntil(string state, System.Action each = null)
+        {
+            for (int i = 0; i < 600; i++)
+            {
+                each?.Invoke();
+                Engine.Frame();
+                if (states.Count == 0 || states[^1] != ai.currState) states.Add(ai.currState);
+                if (ai.currState == state) return true;
+            }
+            return false;
+        }
+
+        Engine.Run(2.9f);
+        Assert.Equal("Idle", ai.currState);
+        Assert.Equal(Vector3.zero, ai.transform.position);
+        Assert.True(RunUntil("Attacking"));
+        Assert.Equal(new[] { "Idle", "Patrolling", "Chasing", "Attacking" }, states);
+        Assert.True(Vector3.Distance(ai.transform.position, target.position) <= ai.attackDistance);
+
+        // One shot a second, each flying off at 25 units a second.
+        Engine.Run(1.5f);
+        var bullets = Object.FindObjectsOfType<Bullet>();
+        Assert.Equal(2, bullets.Length);
+        Assert.All(bullets, b => Assert.Equal("Bullet(Clone)", b.name));
+        var start = bullets.Select(b => b.transform.position).ToArray();
+        var gap = bullets.Select(b => Vector3.Distance(b.transform.position, ai.transform.position)).ToArray();
+        Engine.Run(0.5f);
+        for (int i = 0; i < bullets.Length; i++)
+        {
+            Assert.Equal(12.5f, Vector3.Distance(start[i], bullets[i].transform.position), 1);
+            Assert.True(Vector3.Distance(bullets[i].transform.position, ai.transform.position) > gap[i] + 5);
+        }
+
+        Commands.Apply("set Target Transform.position 300 300 0");
+        Assert.True(RunUntil("Patrolling"));
+        Assert.Equal(new[] { "Attacking", "Chasing", "Patrolling" }, states.Skip(3));
+
+        // Each patrol pass (here one waypoint where the ship already is) roams three times in ten;
+        // a roaming ship heads for a random point, an AIBase or a Hyperlane.
+        var roamTargets = new HashSet<Vector3>();
+        Vector3 aiBase = Engine.FindPath("AIBase").transform.position, lane = Engine.FindPath("Hyperlane").transform.position;
+        RunUntil("none", () =>
+        {
+            if (ai.currState == "Roaming") roamTargets.Add(ai.roamTarget);
+            if (ai.currState != "Patrolling") return;
+            ai.waypoints.Clear();
+            ai.waypoints.Add(ai.transform.position);
+            ai.currentWaypoint = 0;
+        });
+        Assert.Contains(aiBase, roamTargets);
+        Assert.Contains(lane, roamTargets);
+        Assert.All(roamTargets.Where(t => t != aiBase && t != lane), t => Assert.True(Mathf.Abs(t.x) <= ai.galaxyRadius && Mathf.Abs(t.y) <= ai.galaxyRadius));
+        Assert.Equal(new[] { "Patrolling", "Roaming" }, states.Skip(5).Distinct().OrderBy(s => s));
+    }
+}
