@@ -29,7 +29,6 @@ namespace UnityEngine.EventSystems
     {
         public BaseEventData(EventSystem eventSystem) { currentInputModule = eventSystem; }
         internal EventSystem currentInputModule;
-        public GameObject selectedObject => currentInputModule == null ? null : currentInputModule.currentSelectedGameObject;
         public bool used { get; private set; }
         public void Use() => used = true;
     }
@@ -39,7 +38,6 @@ namespace UnityEngine.EventSystems
         public GameObject gameObject;
         public float distance;
         public Vector2 screenPosition;
-        public bool isValid => gameObject != null;
     }
 
     public class PointerEventData : BaseEventData
@@ -49,11 +47,9 @@ namespace UnityEngine.EventSystems
         public InputButton button;
         public Vector2 position, delta, pressPosition, scrollDelta;
         public Camera pressEventCamera => null;
-        public Camera enterEventCamera => null;
         public GameObject pointerEnter, pointerPress, pointerDrag;
-        public RaycastResult pointerCurrentRaycast, pointerPressRaycast;
+        public RaycastResult pointerCurrentRaycast;
         public bool dragging;
-        public int clickCount;
     }
 
     public enum EventTriggerType
@@ -210,7 +206,7 @@ namespace UnityEngine.EventSystems
             PointerMove(position);
             var over = Hit(position);
             var data = new PointerEventData(this) { position = position, pressPosition = position, button = button, pointerEnter = over };
-            data.pointerCurrentRaycast = data.pointerPressRaycast = new RaycastResult { gameObject = over, screenPosition = position };
+            data.pointerCurrentRaycast = new RaycastResult { gameObject = over, screenPosition = position };
             var selectable = GetEventHandler<ISelectHandler>(over);
             if (selectable != currentSelectedGameObject) SetSelectedGameObject(selectable, data);
             data.pointerPress = GetEventHandler<IPointerDownHandler>(over) ?? GetEventHandler<IPointerClickHandler>(over);
@@ -228,7 +224,6 @@ namespace UnityEngine.EventSystems
             var clickHandler = GetEventHandler<IPointerClickHandler>(over);
             if (clickHandler != null && (clickHandler == data.pointerPress || clickHandler == GetEventHandler<IPointerClickHandler>(data.pointerPress)) && !data.dragging)
             {
-                data.clickCount = 1;
                 Send<IPointerClickHandler>(clickHandler, h => h.OnPointerClick(data));
             }
             if (data.dragging) Send<IEndDragHandler>(data.pointerDrag, h => h.OnEndDrag(data));

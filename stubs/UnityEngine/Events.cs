@@ -15,7 +15,6 @@ namespace UnityEngine.Events
         protected void Add(Delegate d) { if (d != null) listeners.Add(d); }
         protected void Remove(Delegate d) => listeners.Remove(d);
         public void RemoveAllListeners() => listeners.Clear();
-        public int GetListenerCount() => listeners.Count;
 
         /// <summary>A copy for Instantiate: listeners on objects inside the copied hierarchy point at their copies.</summary>
         internal UnityEventBase Copy(Dictionary<Object, Object> map)

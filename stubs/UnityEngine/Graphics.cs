@@ -17,19 +17,7 @@ namespace UnityEngine
         public float orthographicSize = 5f;
         public bool orthographic = true;
         public RenderTexture targetTexture;
-        public Color backgroundColor = Color.black;
 
-        public Vector3 ScreenToWorldPoint(Vector3 p)
-        {
-            float unitsPerPixel = 2 * orthographicSize / Screen.height;
-            return transform.position + new Vector3((p.x - Screen.width / 2f) * unitsPerPixel, (p.y - Screen.height / 2f) * unitsPerPixel, p.z);
-        }
-        public Vector3 WorldToScreenPoint(Vector3 p)
-        {
-            float pixelsPerUnit = Screen.height / (2 * orthographicSize);
-            Vector3 d = p - transform.position;
-            return new Vector3(Screen.width / 2f + d.x * pixelsPerUnit, Screen.height / 2f + d.y * pixelsPerUnit, d.z);
-        }
     }
 
     public class Shader : Object
@@ -49,11 +37,9 @@ namespace UnityEngine
         public Texture mainTexture { get => Get<Texture>("_MainTex"); set => values["_MainTex"] = value; }
         public float GetFloat(string name) => Get<float>(name);
         public void SetFloat(string name, float value) => values[name] = value;
-        public Color GetColor(string name) => Get<Color>(name);
         public void SetColor(string name, Color value) => values[name] = value;
         public Vector4 GetVector(string name) => Get<Vector4>(name);
         public void SetVector(string name, Vector4 value) => values[name] = value;
-        public bool HasProperty(string name) => values.ContainsKey(name);
     }
 
     public class MaterialPropertyBlock
@@ -64,7 +50,6 @@ namespace UnityEngine
         public void SetVector(string name, Vector4 value) => values[name] = value;
         public float GetFloat(string name) => values.TryGetValue(name, out var v) && v is float f ? f : 0f;
         public Vector4 GetVector(string name) => values.TryGetValue(name, out var v) && v is Vector4 f ? f : default;
-        public Color GetColor(string name) => values.TryGetValue(name, out var v) && v is Color f ? f : default;
         public void Clear() => values.Clear();
     }
 
@@ -102,8 +87,7 @@ namespace UnityEngine
     {
         public Sprite sprite;
         public Color color = Color.white;
-        public bool flipX, flipY;
-    }
+            }
     public class MeshRenderer : Renderer { }
     public class LineRenderer : Renderer { }
 
@@ -111,21 +95,15 @@ namespace UnityEngine
     {
         public virtual int width { get; protected set; }
         public virtual int height { get; protected set; }
-        public FilterMode filterMode;
     }
     public enum RenderTextureFormat { ARGB32 = 0, Depth = 1 }
-    public enum FilterMode { Point, Bilinear, Trilinear }
-    public enum TextureFormat { Alpha8 = 1, RGB24 = 3, RGBA32 = 4, ARGB32 = 5 }
 
     public class Texture2D : Texture
     {
         Color32[] pixels;
         public Texture2D(int width, int height) { this.width = width; this.height = height; pixels = new Color32[width * height]; }
-        public Texture2D(int width, int height, TextureFormat format, bool mipChain) : this(width, height) { }
         public Color32[] GetPixels32() => (Color32[])pixels.Clone();
         public void SetPixels32(Color32[] colors) => pixels = (Color32[])colors.Clone();
-        public Color GetPixel(int x, int y) => pixels[y * width + x];
-        public void SetPixel(int x, int y, Color c) => pixels[y * width + x] = c;
         public void Apply() { }
     }
 
@@ -143,15 +121,8 @@ namespace UnityEngine
         public float pixelsPerUnit { get; private set; } = 100;
         public static Sprite Create(Texture2D texture, Rect rect, Vector2 pivot, float pixelsPerUnit = 100f)
             => new Sprite { texture = texture, rect = rect, pivot = pivot, pixelsPerUnit = pixelsPerUnit };
-        public Bounds bounds => new Bounds(Vector3.zero, new Vector3(rect.width / pixelsPerUnit, rect.height / pixelsPerUnit, 0));
     }
 
-    public struct Bounds
-    {
-        public Vector3 center, size;
-        public Bounds(Vector3 center, Vector3 size) { this.center = center; this.size = size; }
-        public Vector3 extents => size * 0.5f;
-    }
 }
 
 namespace UnityEngine.Audio

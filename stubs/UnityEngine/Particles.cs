@@ -31,19 +31,6 @@ namespace UnityEngine
         public GradientColorKey[] colorKeys = { new GradientColorKey(Color.white, 0), new GradientColorKey(Color.white, 1) };
         public GradientAlphaKey[] alphaKeys = { new GradientAlphaKey(1, 0), new GradientAlphaKey(1, 1) };
         public void SetKeys(GradientColorKey[] colorKeys, GradientAlphaKey[] alphaKeys) { this.colorKeys = colorKeys; this.alphaKeys = alphaKeys; }
-        public Color Evaluate(float time)
-        {
-            Color c = Lerp(colorKeys.Select(k => (k.time, k.color)).ToArray(), time, Color.Lerp);
-            c.a = Lerp(alphaKeys.Select(k => (k.time, k.alpha)).ToArray(), time, Mathf.Lerp);
-            return c;
-        }
-        static T Lerp<T>((float time, T value)[] keys, float t, System.Func<T, T, float, T> lerp)
-        {
-            if (t <= keys[0].time) return keys[0].value;
-            for (int i = 1; i < keys.Length; i++)
-                if (t <= keys[i].time) return lerp(keys[i - 1].value, keys[i].value, (t - keys[i - 1].time) / (keys[i].time - keys[i - 1].time));
-            return keys[keys.Length - 1].value;
-        }
     }
     public struct MinMaxGradient
     {
@@ -71,7 +58,6 @@ namespace UnityEngine
         internal MinMaxGradient lifetimeColor = Color.white;
         public uint randomSeed;
         public bool isPlaying { get; private set; }
-        public bool isStopped => !isPlaying;
 
         public void Play() => isPlaying = true;
         public void Play(bool withChildren) => isPlaying = true;

@@ -19,8 +19,6 @@ namespace UnityEngine
         public static float deltaTime { get; private set; } = FrameTime;
         public static float fixedDeltaTime { get; set; } = 0.02f;
         public static float fixedTime { get; private set; }
-        public static float unscaledDeltaTime => FrameTime;
-        public static float realtimeSinceStartup => time;
         public static int frameCount { get; internal set; }
         internal static void Advance() => time += FrameTime;
         internal static void BeginFixed() { fixedTime += fixedDeltaTime; savedDelta = deltaTime; deltaTime = fixedDeltaTime; frameTime = time; time = fixedTime; }
@@ -54,7 +52,6 @@ namespace UnityEngine
         public static bool GetMouseButton(int b) => held.Contains(KeyCode.Mouse0 + b);
         public static bool GetMouseButtonDown(int b) => down.Contains(KeyCode.Mouse0 + b);
         public static bool GetMouseButtonUp(int b) => up.Contains(KeyCode.Mouse0 + b);
-        public static bool anyKeyDown => down.Count > 0;
         public static float GetAxis(string axis) => axis == "Mouse ScrollWheel" ? scroll : 0f;
 
         /// <summary>The key goes down in the next frame and up in the frame after.</summary>
@@ -105,9 +102,7 @@ namespace UnityEngine
         public static event LogCallback logMessageReceived;
         public static int targetFrameRate { get; set; } = -1;
         public static bool isPlaying => true;
-        /// <summary>What Quit does; the program ends unless a test sets another.</summary>
-        public static Action QuitAction = () => Environment.Exit(0);
-        public static void Quit() => QuitAction();
+        public static void Quit() => Environment.Exit(0);
         public static void OpenURL(string url) => Debug.Log("Application.OpenURL (not opened): " + url);
         internal static void Raise(string condition, string stackTrace, LogType type) => logMessageReceived?.Invoke(condition, stackTrace, type);
     }
@@ -166,11 +161,9 @@ namespace UnityEngine
         }
         public static void SetInt(string key, int value) => Set(key, value);
         public static void SetFloat(string key, float value) => Set(key, value);
-        public static void SetString(string key, string value) => Set(key, value);
         public static int GetInt(string key, int defaultValue = 0) => Load().TryGetValue(key, out var v) && v is long l ? (int)l : defaultValue;
         public static float GetFloat(string key, float defaultValue = 0f) => Load().TryGetValue(key, out var v) && (v is double || v is long) ? Convert.ToSingle(v) : defaultValue;
         public static string GetString(string key, string defaultValue = "") => Load().TryGetValue(key, out var v) && v is string s ? s : defaultValue;
-        public static bool HasKey(string key) => Load().ContainsKey(key);
         public static void Save() { }
     }
 
@@ -200,7 +193,6 @@ namespace UnityEngine
             => obj == null ? "" : JsonConvert.SerializeObject(obj, prettyPrint ? Formatting.Indented : Formatting.None, settings);
         public static T FromJson<T>(string json) => JsonConvert.DeserializeObject<T>(json, settings);
         public static object FromJson(string json, Type type) => JsonConvert.DeserializeObject(json, type, settings);
-        public static void FromJsonOverwrite(string json, object target) => JsonConvert.PopulateObject(json, target, settings);
     }
 
     /// <summary>Finds files under Resources/ beside the game's assembly (copied from src/Resources).</summary>

@@ -17,7 +17,6 @@ namespace TMPro
         string[] Lines => (m_text ?? "").Split('\n');
         public float preferredWidth => Lines.Max(l => l.Length) * fontSize * 0.5f;
         public float preferredHeight => m_text.Length == 0 ? 0 : Lines.Length * fontSize * 1.2f;
-        public void SetText(string value) => text = value;
     }
 
     public class TextMeshProUGUI : TMP_Text { }
@@ -48,9 +47,7 @@ namespace TMPro
                 if (changed) onValueChanged.Invoke(value);
             }
         }
-        public void SetTextWithoutNotify(string value) { m_Text = value ?? ""; if (textComponent != null) textComponent.text = m_Text + "\u200B"; }
         bool Selected => EventSystem.current != null && EventSystem.current.currentSelectedGameObject == gameObject;
-        public bool isFocused => Selected;
 
         void Awake() { if (textComponent != null) textComponent.text = m_Text + "\u200B"; }
         /// <summary>The event system hands the selected field the keys before the scripts' Updates run.</summary>
@@ -58,8 +55,6 @@ namespace TMPro
         {
             if (selectedFrame < Time.frameCount && Input.GetKeyDown(KeyCode.Return)) { onSubmit.Invoke(m_Text); onEndEdit.Invoke(m_Text); }
         }
-        public void ActivateInputField() => Select();
-        public void DeactivateInputField() { }
         public virtual void OnPointerClick(PointerEventData eventData) { }
         int selectedFrame = -1;
         public override void OnSelect(BaseEventData eventData) { selectedFrame = Time.frameCount; onSelect.Invoke(m_Text); }
@@ -92,7 +87,6 @@ namespace TMPro
                 onValueChanged.Invoke(v);
             }
         }
-        public void SetValueWithoutNotify(int v) { m_Value = v; RefreshShownValue(); }
         public void ClearOptions() { options.Clear(); m_Value = 0; RefreshShownValue(); }
         public void AddOptions(List<string> items) { options.AddRange(items.Select(s => new OptionData(s))); RefreshShownValue(); }
         public void AddOptions(List<OptionData> items) { options.AddRange(items); RefreshShownValue(); }

@@ -8,12 +8,10 @@ using UnityEngine.EventSystems;
 
 namespace UnityEngine
 {
-    public enum RenderMode { ScreenSpaceOverlay, ScreenSpaceCamera, WorldSpace }
     public class Canvas : Behaviour
     {
         public float scaleFactor = 1f;
         public int sortingOrder;
-        public RenderMode renderMode;
     }
     public class CanvasGroup : Behaviour
     {
@@ -39,20 +37,17 @@ namespace UnityEngine.UI
         public enum Type { Simple, Sliced, Tiled, Filled }
         public Sprite sprite;
         public Type type;
-        public float fillAmount = 1f;
         public bool preserveAspect;
     }
     public class RawImage : MaskableGraphic
     {
         public Texture texture;
-        public Rect uvRect = new Rect(0, 0, 1, 1);
     }
     public class RectMask2D : UIBehaviour { internal override void OnAdded() { if (!(transform is RectTransform)) transform.BecomeRect(); } }
 
     /// <summary>Lays its active children out from the top down, each at its own height.</summary>
     public class VerticalLayoutGroup : UIBehaviour
     {
-        public float spacing;
         void LateUpdate()
         {
             float y = 0;
@@ -62,7 +57,7 @@ namespace UnityEngine.UI
                 rt.anchorMin = rt.anchorMax = new Vector2(0.5f, 1f);
                 rt.pivot = new Vector2(0.5f, 1f);
                 rt.anchoredPosition = new Vector2(0, -y);
-                y += rt.rect.height + spacing;
+                y += rt.rect.height;
             }
         }
     }
@@ -71,7 +66,7 @@ namespace UnityEngine.UI
     {
         public enum Mode { None = 0, Horizontal = 1, Vertical = 2, Automatic = 3, Explicit = 4 }
         public Mode mode;
-        public Selectable selectOnUp, selectOnDown, selectOnLeft, selectOnRight;
+        public Selectable selectOnUp, selectOnDown;
     }
 
     public class Selectable : UIBehaviour, IPointerDownHandler, IPointerUpHandler, IPointerEnterHandler, IPointerExitHandler, ISelectHandler, IDeselectHandler
@@ -83,8 +78,6 @@ namespace UnityEngine.UI
         public bool IsInteractable() => interactable && isActiveAndEnabled;
         public Selectable FindSelectableOnUp() => navigation.selectOnUp;
         public Selectable FindSelectableOnDown() => navigation.selectOnDown;
-        public Selectable FindSelectableOnLeft() => navigation.selectOnLeft;
-        public Selectable FindSelectableOnRight() => navigation.selectOnRight;
         public virtual void Select() { if (EventSystem.current != null) EventSystem.current.SetSelectedGameObject(gameObject); }
         public virtual void OnPointerDown(PointerEventData eventData) { }
         public virtual void OnPointerUp(PointerEventData eventData) { }
@@ -110,7 +103,6 @@ namespace UnityEngine.UI
         public ToggleEvent onValueChanged = new ToggleEvent();
         [SerializeField] bool m_IsOn;
         public bool isOn { get => m_IsOn; set { if (m_IsOn == value) return; m_IsOn = value; onValueChanged.Invoke(value); } }
-        public void SetIsOnWithoutNotify(bool value) => m_IsOn = value;
         public virtual void OnPointerClick(PointerEventData eventData)
         {
             if (eventData.button == PointerEventData.InputButton.Left && IsInteractable()) isOn = !isOn;
@@ -122,20 +114,18 @@ namespace UnityEngine.UI
         [Serializable] public class SliderEvent : UnityEvent<float> { }
         public SliderEvent onValueChanged = new SliderEvent();
         public float minValue, maxValue = 1;
-        public bool wholeNumbers;
         [SerializeField] float m_Value;
         public float value
         {
             get => m_Value;
             set
             {
-                float v = Mathf.Clamp(wholeNumbers ? Mathf.Round(value) : value, minValue, maxValue);
+                float v = Mathf.Clamp(value, minValue, maxValue);
                 if (v == m_Value) return;
                 m_Value = v;
                 onValueChanged.Invoke(v);
             }
         }
-        public void SetValueWithoutNotify(float v) => m_Value = Mathf.Clamp(v, minValue, maxValue);
     }
 
     public class InputField : Selectable, IPointerClickHandler
