@@ -3,7 +3,6 @@ using System.IO;
 using System.Linq;
 using System.Net;
 using System.Net.Sockets;
-using System.Threading;
 using FishNet;
 using UnityEngine;
 
@@ -54,17 +53,7 @@ sealed class Game : IDisposable
     }
 
     /// <summary>Runs frames until the condition holds, giving the network time; false after the given real seconds.</summary>
-    public bool Until(Func<bool> condition, double seconds = 10)
-    {
-        var end = DateTime.UtcNow.AddSeconds(seconds);
-        while (DateTime.UtcNow < end)
-        {
-            Commands.Frame();
-            if (condition()) return true;
-            Thread.Sleep(1);
-        }
-        return false;
-    }
+    public bool Until(Func<bool> condition, double seconds = 10) => TestKit.RunUntil(condition, seconds, Commands.Frame);
 
     public string Show() => Commands.Show();
     public bool Shows(string text) => Show().Contains(text);

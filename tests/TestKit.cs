@@ -18,12 +18,12 @@ static class TestKit
     }
 
     /// <summary>Runs frames until the condition holds, giving other threads (network, tasks) time; at most the given real seconds.</summary>
-    public static bool RunUntil(Func<bool> condition, double seconds = 5)
+    public static bool RunUntil(Func<bool> condition, double seconds = 5, Action frame = null)
     {
         var end = DateTime.UtcNow.AddSeconds(seconds);
         while (DateTime.UtcNow < end)
         {
-            Engine.Frame();
+            (frame ?? Engine.Frame)();
             if (condition()) return true;
             Thread.Sleep(2);
         }
