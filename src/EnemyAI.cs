@@ -132,14 +132,14 @@ public class EnemyAI : MonoBehaviour
                 if (Mathf.Abs(angleToOpposite) < angleTolerance)
                     Thrust(1);
                 else
-                    TurnTowardsTarget(angleToOpposite > 0 ? oppositeCurrentDirection : -oppositeCurrentDirection);
+                    TurnTowardsTarget(transform.position + (angleToOpposite > 0 ? oppositeCurrentDirection : -oppositeCurrentDirection));
             }
             else
             {
                 if (Mathf.Abs(angleToTarget) < angleTolerance)
                     Thrust(1);
                 else
-                    TurnTowardsTarget(angleToTarget > 0 ? directionToTarget : -directionToTarget);
+                    TurnTowardsTarget(transform.position + (angleToTarget > 0 ? directionToTarget : -directionToTarget));
             }
         }
         else

@@ -157,7 +157,7 @@ public class ParticleManager : MonoBehaviour
         // carry no value.
         foreach (var setting in settings)
         {
-            if (setting.Key == pProp.None || setting.Key == pProp.ParticleFade || setting.Key == pProp.InheritVelocity)
+            if (setting.Key == pProp.ImageID || setting.Key == pProp.ParticleFade || setting.Key == pProp.InheritVelocity)
             {
                 continue;
             }

@@ -149,13 +149,13 @@ public class ScannerController : MonoBehaviour, ICustomPointerHandler
         myTarget = null;
     }
 
-    private void CycleTarget() { //Incrementally cycle targets for scanner debugging and super sending
+    private void CycleTarget(bool backwards = false) { //Incrementally cycle targets for scanner debugging and super sending
         if (sysGen == null)
             sysGen = ui.connMan.check.systemGenerator;
 
         // The next object comes from SystemGenerator relative to the current target, which is null
         // when idle.
-        SetTarget(sysGen.GetNextGameObject(myTarget));
+        SetTarget(backwards ? sysGen.GetPreviousGameObject(myTarget) : sysGen.GetNextGameObject(myTarget));
         isTargeting = true;
     }
 
@@ -198,7 +198,7 @@ public class ScannerController : MonoBehaviour, ICustomPointerHandler
     }
 
     /// <summary>
-    /// Only "Next" changes the target; the other choices just log.
+    /// "Next" and "Previous" change the target; the other choices just log.
     /// </summary>
     public void SetTargetFunction(string selectionType) {
         switch (selectionType) {
@@ -206,7 +206,7 @@ public class ScannerController : MonoBehaviour, ICustomPointerHandler
                 CycleTarget();
                 break;
             case "Previous":
-                Debug.Log("Targeting previous");
+                CycleTarget(true);
                 break;
             case "NextHostile":
                 Debug.Log("Targeting furthest hostile");

@@ -40,7 +40,6 @@ public enum PlayerState
 /// </summary>
 public enum pProp
 {
-    None = -1,
     ImageID,
     InheritVelocity,
     ParticleFade,

@@ -850,6 +850,38 @@ private bool CreateObjectFromPacket(ObjectTypes type, byte[] packet)
     }
 
     /// <summary>
+    /// Steps back through the order of GetNextGameObject, skipping the player ship the same way.
+    /// </summary>
+    public GameObject GetPreviousGameObject(GameObject target)
+    {
+        if (target == null)
+            target = staticObjects.First().Value.gameObject;
+        var obj = target.GetComponent<ObjectParent>();
+        if (GlobalVariables.IsStaticObject(obj.objectType))
+        {
+            var r = staticObjects.LastOrDefault(x => x.Key < obj.ObjectID);
+            if (r.Value != null)
+                return r.Value.gameObject;
+            DynamicObject temp = dynamicObjects.LastOrDefault().Value;
+            if (temp == null)
+                return staticObjects.Last().Value.gameObject;
+            else if (temp.objectID == connMan.playerControl.PlayerShip.objectID)
+                return GetPreviousGameObject(temp.gameObject);
+            return temp.gameObject;
+        }
+        else
+        {
+            var r = dynamicObjects.LastOrDefault(x => x.Key < obj.ObjectID);
+            if (r.Value == null)
+                return staticObjects.Last().Value.gameObject;
+            else if (r.Value.objectID == connMan.playerControl.PlayerShip.objectID)
+                return GetPreviousGameObject(r.Value.gameObject);
+            else
+                return r.Value.gameObject;
+        }
+    }
+
+    /// <summary>
     /// Adds a new ParticleManager on each call. Calling it twice on the same GameObject gives two
     /// engines.
     /// </summary>

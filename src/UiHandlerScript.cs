@@ -120,9 +120,8 @@ public class UiHandlerScript : MonoBehaviour
 
     public void OnDisconnectUI()       // This function is attached to the Connection managers disconnect event
     {
-        // Sets the object active but does not re-enable its canvas, which EnableOptionsMenu may
-        // have disabled.
         LoginScreen.SetActive(true);
+        LoginScreen.GetComponent<Canvas>().enabled = true;
         StationUI.SetActive(false);
         CharacterSelection.SetActive(false);
         OptionsMenu.SetActive(false);

@@ -12,9 +12,12 @@ public class Job16DisconnectTests
         Assert.True(game.Object("GameUI/Radar").activeSelf);
         Assert.True(game.Object("GameUI/Inventory").activeSelf);
         Assert.False(game.Object("LoginScreen").activeSelf);
+        game.Do("call UI UiHandlerScript.EnableOptionsMenu");
 
         game.Server.Stop();
         Assert.True(game.Until(() => game.Object("LoginScreen").activeSelf), "no login screen after the server stopped");
+        Assert.True(game.Object("LoginScreen").GetComponent<UnityEngine.Canvas>().enabled);
+        Assert.False(game.Object("OptionsMenu").activeSelf);
         Assert.False(game.Object("GameUI/Radar").activeSelf);
         Assert.False(game.Object("GameUI/Inventory").activeSelf);
     }

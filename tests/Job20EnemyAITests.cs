@@ -1,5 +1,6 @@
 using System.Collections.Generic;
 using System.Linq;
+using System.Reflection;
 using UnityEngine;
 using Xunit;
 
@@ -13,9 +14,9 @@ public class Job20EnemyAITests
         var ai = Engine.FindPath("EnemyShip").GetComponent<EnemyAI>();
         var target = Engine.FindPath("Target").transform;
         var states = new List<string>();
-        bool RunUntil(string state, System.Action each = null)
+        bool RunUntil(string state, System.Action each = null, int frames = 600)
         {
-            for (int i = 0; i < 600; i++)
+            for (int i = 0; i < frames; i++)
             {
                 each?.Invoke();
                 Engine.Frame();
@@ -33,19 +34,20 @@ public class Job20EnemyAITests
         Assert.True(Vector3.Distance(ai.transform.position, target.position) <= ai.attackDistance);
 
         // One shot a second, each flying off at 25 units a second.
-        Engine.Run(1.5f);
+        RunUntil("none", frames: 90);
         var bullets = Object.FindObjectsOfType<Bullet>();
         Assert.Equal(2, bullets.Length);
         Assert.All(bullets, b => Assert.Equal("Bullet(Clone)", b.name));
         var start = bullets.Select(b => b.transform.position).ToArray();
         var gap = bullets.Select(b => Vector3.Distance(b.transform.position, ai.transform.position)).ToArray();
-        Engine.Run(0.5f);
+        RunUntil("none", frames: 30);
         for (int i = 0; i < bullets.Length; i++)
         {
             Assert.Equal(12.5f, Vector3.Distance(start[i], bullets[i].transform.position), 1);
             Assert.True(Vector3.Distance(bullets[i].transform.position, ai.transform.position) > gap[i] + 5);
         }
 
+        // The attacking ship flies on past its target and falls back to Chasing; a target beyond chaseDistance ends the chase.
         Commands.Apply("set Target Transform.position 300 300 0");
         Assert.True(RunUntil("Patrolling"));
         Assert.Equal(new[] { "Attacking", "Chasing", "Patrolling" }, states.Skip(3));
@@ -66,5 +68,12 @@ public class Job20EnemyAITests
         Assert.Contains(lane, roamTargets);
         Assert.All(roamTargets.Where(t => t != aiBase && t != lane), t => Assert.True(Mathf.Abs(t.x) <= ai.galaxyRadius && Mathf.Abs(t.y) <= ai.galaxyRadius));
         Assert.Equal(new[] { "Patrolling", "Roaming" }, states.Skip(5).Distinct().OrderBy(s => s));
+
+        // Far from the world's origin the ship, at rest and facing to the right of it, still turns to its target and reaches it.
+        ai.transform.SetPositionAndRotation(new Vector3(60, 60, 0), Quaternion.Euler(0, 0, -90));
+        typeof(EnemyAI).GetField("velocity", BindingFlags.Instance | BindingFlags.NonPublic).SetValue(ai, Vector3.zero);
+        Commands.Apply("set Target Transform.position 60 80 0");
+        Assert.True(RunUntil("Attacking"));
+        Assert.True(Vector3.Distance(ai.transform.position, target.position) <= ai.attackDistance);
     }
 }

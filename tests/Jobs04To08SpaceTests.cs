@@ -66,6 +66,8 @@ public class Jobs04To08SpaceTests
     {
         using var kept = new KeptMap();
         using var game = new Game();
+        var log = new ConcurrentQueue<string>();
+        Application.logMessageReceived += (text, stack, type) => log.Enqueue(text);
         // The server has been up an hour: the orbits must be placed for that time, not at their start angles.
         typeof(GameServer.Server).GetField("startTime", Private).SetValue(game.Server, DateTime.UtcNow.AddHours(-1));
         var player = game.Board();
@@ -113,6 +115,7 @@ public class Jobs04To08SpaceTests
         Assert.True(engine.isPlaying);
         Assert.Equal(1f, engine.main.startLifetime.constant);
         Assert.Equal(2f, engine.trails.widthOverTrail.constant);   // the engine entry 0, not the weapon one
+        Assert.DoesNotContain(log, line => line.Contains("not found in particle system"));
     }
 
     [Fact]
@@ -263,13 +266,18 @@ public class Jobs04To08SpaceTests
         // Sorted by id: statics 103-105, then the stations 106-107, then back to 101.
         Assert.Equal(new[] { "Scanner (Ares)", "Scanner (Luna)", "Scanner (Vega Gate)", "Scanner (Sol Station)", "Scanner (Sol Sentinel)", "Scanner (Sol)" }, seen);
 
-        game.Do("rclick GameUI/Scanner/Window/Handle");
-        game.Do("click ContextMenu/Panel/Next");
-        Assert.Equal("Scanner (Terra)", game.Text(title));
+        string Menu(string choice)
+        {
+            game.Do("rclick GameUI/Scanner/Window/Handle");
+            game.Do($"click ContextMenu/Panel/{choice}");
+            return game.Text(title);
+        }
+        Assert.Equal("Scanner (Terra)", Menu("Next"));
         Assert.False(game.Object("ContextMenu/Panel").activeSelf);
-        game.Do("rclick GameUI/Scanner/Window/Handle");
-        game.Do("click ContextMenu/Panel/Previous");   // only logged in the first commit
-        Assert.Equal("Scanner (Terra)", game.Text(title));
+        Assert.Equal("Scanner (Ares)", Menu("Next"));
+        Assert.Equal("Scanner (Terra)", Menu("Previous"));
+        Assert.Equal("Scanner (Sol)", Menu("Previous"));
+        Assert.Equal("Scanner (Sol Sentinel)", Menu("Previous"));   // wraps past the player's ship (1001)
         game.Do("rclick GameUI/Scanner/Window/Handle");
         game.Do("click \"ContextMenu/Panel/Reset Target\"");
         Assert.Equal("Scanner Idle", game.Text(title));

@@ -53,13 +53,24 @@ public class UiJobTests
         Engine.Frame();
         Assert.Equal(340, window.sizeDelta.x);
         Assert.Equal(300, window.sizeDelta.y);
+
+        // A server error opens a message box, and its OK closes the box.
+        using var game = new Game(withServer: false);
+        game.Find<LoginCheck>().ClientErrorMessage(null, GameServer.Server.ErrorNotNearStarbase);   // as the server would send it
+        Assert.Equal("Error: 4001", game.Text("MessageBox(Clone)/Window/Handle/Title"));
+        game.Do("click MessageBox(Clone)/Window/OK");
+        Assert.Null(game.Object("MessageBox(Clone)"));
     }
 
     [Fact]
     public void Job17_DebugConsoleMirrorsTheLogAndClearEmptiesIt()
     {
         Engine.Reset();
-        Engine.LoadScene(() => new GameObject("Console").AddComponent<DebugStuff.Console>());
+        Engine.LoadScene(() =>
+        {
+            new GameObject("EventSystem").AddComponent<EventSystem>();
+            new GameObject("Console").AddComponent<DebugStuff.Console>();
+        });
         Debug.Log("engine lit");
         Engine.Frame();
         Assert.Contains(GUI.Shown, t => t.StartsWith("engine lit\n"));
@@ -69,6 +80,15 @@ public class UiJobTests
         Engine.Frame();
         Assert.Contains("", GUI.Shown);
         Assert.DoesNotContain(GUI.Shown, t => t.Contains("engine lit"));
+
+        // The handle (bottom-right corner) resizes the console; a later drag elsewhere does not.
+        var rect = typeof(DebugStuff.Console).GetField("consoleRect", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic);
+        var console = UnityEngine.Object.FindObjectOfType<DebugStuff.Console>();
+        void Drag(string line) { Commands.Apply(line); for (int i = 0; i < 3; i++) Commands.Frame(); }
+        Drag("drag 482 538 532 488");
+        Assert.Equal(new Vector2(530, 590), ((Rect)rect.GetValue(console)).size);
+        Drag("drag 1500 900 1550 850");
+        Assert.Equal(new Vector2(530, 590), ((Rect)rect.GetValue(console)).size);
 
         Input.Press(KeyCode.PageDown);
         Engine.Frame();

@@ -155,6 +155,8 @@ namespace DebugStuff
                 consoleRect.height += Event.current.mousePosition.y - resizeStart.y;
                 resizeStart = Event.current.mousePosition;
             }
+            if (Event.current.type == EventType.MouseUp)
+                resizeStart = Vector2.zero;
 
             // Update the position of the resize handle relative to the console window
             resizeHandleRect.x = consoleRect.xMax - ResizeHandleSize;
