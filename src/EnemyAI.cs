@@ -132,14 +132,14 @@ public class EnemyAI : MonoBehaviour
                 if (Mathf.Abs(angleToOpposite) < angleTolerance)
                     Thrust(1);
                 else
-                    TurnTowardsTarget(transform.position + (angleToOpposite > 0 ? oppositeCurrentDirection : -oppositeCurrentDirection));
+                    TurnTowardsTarget(transform.position + oppositeCurrentDirection);
             }
             else
             {
                 if (Mathf.Abs(angleToTarget) < angleTolerance)
                     Thrust(1);
                 else
-                    TurnTowardsTarget(transform.position + (angleToTarget > 0 ? directionToTarget : -directionToTarget));
+                    TurnTowardsTarget(transform.position + directionToTarget);
             }
         }
         else

@@ -47,7 +47,7 @@ public class Job20EnemyAITests
             Assert.True(Vector3.Distance(bullets[i].transform.position, ai.transform.position) > gap[i] + 5);
         }
 
-        // The attacking ship flies on past its target and falls back to Chasing; a target beyond chaseDistance ends the chase.
+        // A target out of attackDistance sends the ship back to Chasing; beyond chaseDistance it ends the chase.
         Commands.Apply("set Target Transform.position 300 300 0");
         Assert.True(RunUntil("Patrolling"));
         Assert.Equal(new[] { "Attacking", "Chasing", "Patrolling" }, states.Skip(3));
@@ -75,5 +75,12 @@ public class Job20EnemyAITests
         Commands.Apply("set Target Transform.position 60 80 0");
         Assert.True(RunUntil("Attacking"));
         Assert.True(Vector3.Distance(ai.transform.position, target.position) <= ai.attackDistance);
+
+        // At rest with its target on its right, it turns to it and attacks.
+        ai.transform.SetPositionAndRotation(Vector3.zero, Quaternion.identity);
+        typeof(EnemyAI).GetField("velocity", BindingFlags.Instance | BindingFlags.NonPublic).SetValue(ai, Vector3.zero);
+        Commands.Apply("set Target Transform.position 20 5 0");
+        Assert.True(RunUntil("Chasing"));
+        Assert.True(RunUntil("Attacking"));
     }
 }

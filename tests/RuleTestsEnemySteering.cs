@@ -45,9 +45,9 @@ public class RuleTestsEnemySteering
         // The first wander point lies wanderRadius to the right (+x); facing it, the ship thrusts.
         Is(0f, new Vector3(thrust, 0, 0), After(Vector3.zero, -90, Vector3.zero, ai.Wander));
 
-        // The AIBase (layer 8, in obstacleMask) 8 units ahead: the ship steers for a point to its right, which Move
-        // turns it away from (it flips the heading for a point on the right), so 3 degrees left; facing away, nothing.
-        Is(3f, Vector3.zero, After(new Vector3(-40, 22, 0), 0, Vector3.zero, ai.DodgeObstacle));
+        // The AIBase (layer 8, in obstacleMask) 8 units ahead: the ship turns 3 degrees towards a point to its right;
+        // facing away, nothing.
+        Is(-3f, Vector3.zero, After(new Vector3(-40, 22, 0), 0, Vector3.zero, ai.DodgeObstacle));
         Is(0f, Vector3.zero, After(new Vector3(-40, 22, 0), 180, Vector3.zero, ai.DodgeObstacle));
     }
 }
