@@ -1,6 +1,7 @@
 using System.Collections.Generic;
 using System.Linq;
 using System.Runtime.CompilerServices;
+using Newtonsoft.Json;
 using UnityEngine;
 using GlobalData;
 
@@ -111,7 +112,7 @@ public class SkillsScript
 
     public string ToPacket()
     {
-        // Serialises an array of key/value pairs.
-        return JsonUtility.ToJson(skills.ToArray());
+        // Serialises the skills as one object, each skill's name with its level.
+        return JsonConvert.SerializeObject(skills);
     }
 }

@@ -235,7 +235,7 @@ public class CharacterSelectionScript : MonoBehaviour
             }
             
             //profanity check
-            if (invalidNames.Contains(name.ToLower()))
+            if (invalidNames.Contains(NewCharacterName.text.ToLower()))
             {
                 TextPanel.text = "Filtered word detected.";
             }

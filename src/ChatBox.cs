@@ -145,6 +145,7 @@ public class ChatBox : MonoBehaviour
         SelectedImage = EventSystem.current.currentSelectedGameObject.GetComponent<Image>();
         SelectedImage.color = selectedTab;
         currentChatChannel = channelID;
+        chatChannels.TryAdd(channelID, new List<string>());
         RefreshChatBox();
     }
 

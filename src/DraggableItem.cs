@@ -92,10 +92,8 @@ public class DraggableItem : MonoBehaviour, IBeginDragHandler, IDragHandler, IEn
         //i.e. we have dragged for it to become an item in transfer
         currentWindow?.OnEndDragTile();
 
-        // When no window drag is running, OnEndDragTile gets called twice on this path.
         if (!isDragging)
         {
-            currentWindow?.OnEndDragTile();
             return;
         }
 

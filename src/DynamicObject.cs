@@ -119,7 +119,7 @@ public class DynamicObject : ObjectParent
 
     protected virtual void EnergyUpdate()
     {
-        if (EnergyPoints == MaxEnergyPoints)
+        if (EnergyPoints == MaxEnergyPoints && EnergyRegenRate >= ShieldRegenCost)
             return;
 
         // Regeneration minus shield cost can be negative, in which case energy drains; there is no

@@ -156,9 +156,7 @@ public class EnemyAI : MonoBehaviour
     {
         if (direction == 0) return;
 
-        // Time.deltaTime is applied here and again on the next line, so the velocity change scales
-        // with deltaTime squared.
-        float acceleration = direction * thrust / mass * Time.deltaTime;
+        float acceleration = direction * thrust / mass;
         velocity += acceleration * Time.deltaTime * transform.up;
 
         float speed = velocity.magnitude;
@@ -198,13 +196,9 @@ public class EnemyAI : MonoBehaviour
 
         Vector3 wanderTarget = new Vector3(0, -1, 0) * wanderRadius;
         wanderTarget = SetAngle(wanderTarget, wanderAngle);
-        // Random.Range with int arguments never returns the maximum, so this adds either -1 or 0
-        // times the jitter, and the drift only ever goes one way.
-        wanderAngle += Random.Range(-1, 1) * wanderJitter;
+        wanderAngle += Random.Range(-1f, 1f) * wanderJitter;
 
-        // The sum is built from offsets only and does not add transform.position, so Move receives
-        // a point near the world origin.
-        Vector3 target = wanderBuffer + wanderTarget;
+        Vector3 target = transform.position + wanderBuffer + wanderTarget;
         Move(target);
     }
 

@@ -13,11 +13,12 @@ public class EquipmentUI : MonoBehaviour
     public Sprite test;
 
     public float opacityThreshold = 0.1f;
+    private Sprite outline;
 
     void OnEnable() 
     {
-        // Runs on every enable, creating a new texture and sprite each time; earlier ones are not
-        // destroyed.
+        // Runs on every enable, creating a new texture and sprite each time; OutlineShip destroys
+        // the earlier ones.
         OutlineShip();
     }
 
@@ -33,7 +34,12 @@ public class EquipmentUI : MonoBehaviour
         Texture2D transparentCopy = ConvertToTransparentAndBlack(originalTexture, opacityThreshold);
         Rect textureRect = new Rect(0, 0, transparentCopy.width, transparentCopy.height);
         // Pivot at the centre, matching the default sprite pivot.
-        shipOutline.sprite = Sprite.Create(transparentCopy, textureRect, new Vector2(0.5f, 0.5f));
+        if (outline != null)
+        {
+            Destroy(outline.texture);
+            Destroy(outline);
+        }
+        shipOutline.sprite = outline = Sprite.Create(transparentCopy, textureRect, new Vector2(0.5f, 0.5f));
     }
 
     /// <summary>

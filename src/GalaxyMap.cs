@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.IO;
+using Newtonsoft.Json;
 using UnityEngine;
 using Firebase;
 using Firebase.Auth;
@@ -52,8 +53,8 @@ public static class GalaxyMap
 
     public static Dictionary<int, GlobalData.SystemDataPacket> GetGalaxy(int galaxyID)
     {
-        // Throws KeyNotFoundException when the galaxy has no known systems yet.
-        return map[galaxyID];
+        // A galaxy with no known systems yet gives an empty dictionary.
+        return map.TryGetValue(galaxyID, out var galaxy) ? galaxy : new Dictionary<int, GlobalData.SystemDataPacket>();
     }
 
     public static void DebugSystemPacket(GlobalData.SystemDataPacket dataPacket)
@@ -63,7 +64,7 @@ public static class GalaxyMap
                   $"\ngalaxyID: {dataPacket.galaxyID}" +
                   $"\npos: {dataPacket.pos}" +
                   $"\nDangerDepth: {dataPacket.DangerDepth}" +
-                  $"\nConnections: {dataPacket.Connections}");
+                  $"\nConnections: {string.Join(", ", dataPacket.Connections ?? Array.Empty<int>())}");
     }
 
     public static void SaveMap()
@@ -73,9 +74,8 @@ public static class GalaxyMap
         try
         {
             Directory.CreateDirectory(AstralDocuments); //create doc path if it doesn't already exist
-            // JsonUtility doesn't serialize Dictionary, so this text doesn't hold the map's
-            // entries.
-            string stringMap = JsonUtility.ToJson(map);
+            // Vector2's normalized refers back to an equal vector, so such loops are skipped.
+            string stringMap = JsonConvert.SerializeObject(map, new JsonSerializerSettings { ReferenceLoopHandling = ReferenceLoopHandling.Ignore });
             File.WriteAllText(AstralMap, stringMap);
         }
         catch (Exception ex)//catch a general exception
@@ -94,7 +94,7 @@ public static class GalaxyMap
             {
                 string json = File.ReadAllText(AstralMap);
                 // When the file exists, its contents replace the whole in-memory map.
-                map = (Dictionary<int, Dictionary<int, GlobalData.SystemDataPacket>>)JsonUtility.FromJson(json, typeof(Dictionary<int, Dictionary<int, GlobalData.SystemDataPacket>>));
+                map = JsonConvert.DeserializeObject<Dictionary<int, Dictionary<int, GlobalData.SystemDataPacket>>>(json);
             }
             else
             {
@@ -105,8 +105,7 @@ public static class GalaxyMap
         }
         catch (Exception ex)
         {
-            // Errors go to Console rather than the Unity log.
-            Console.WriteLine("Error saving map: " + ex.Message);
+            Debug.LogError("Error loading map: " + ex.Message);
         }
     }
 }

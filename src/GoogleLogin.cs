@@ -8,12 +8,17 @@ public class GoogleLogin : MonoBehaviour
     private FirebaseAuth auth;
 
     /// <summary>
-    /// The task result is not checked, so Create runs even when dependencies are reported missing.
+    /// Create runs only when the dependencies are reported available.
     /// </summary>
     void Start()
     {
         FirebaseApp.CheckAndFixDependenciesAsync().ContinueWithOnMainThread(task =>
         {
+            if (task.Result != DependencyStatus.Available)
+            {
+                Debug.LogError("Could not resolve all Firebase dependencies: " + task.Result);
+                return;
+            }
             FirebaseApp.Create();
             Debug.Log("Firebase initialized!");
             // Stays null until this callback runs; AuthenticateWithFirebase must not be called

@@ -15,14 +15,15 @@ public class Idle : States
     // Server, Client
     public override void OnStateEnter() // Gets called when switching to a new state in this class.
     {
-        // The coroutine runs on enemyAI, so it keeps going even after this state is replaced and
-        // will still switch the ship to Patrolling after 3 seconds.
+        // The coroutine runs on enemyAI, so it keeps going even after this state is replaced; it
+        // switches the ship to Patrolling after 3 seconds only if the ship is still idle.
         enemyAI.StartCoroutine(IdleRoutine());
     }
 
     IEnumerator IdleRoutine()
     {
         yield return new WaitForSeconds(3f);
-        enemyAI.SetState(new Patrolling(enemyAI));
+        if (enemyAI.currentState == this)
+            enemyAI.SetState(new Patrolling(enemyAI));
     }
 }

@@ -185,7 +185,7 @@ public class InventoryUIHandler : MonoBehaviour, IDraggableInventory, ICustomPoi
         // a child of inventoryPanel.
         lineSeparator.GetComponent<RectTransform>().SetSizeWithCurrentAnchors(RectTransform.Axis.Horizontal, inventoryPanel.GetComponent<RectTransform>().rect.width + 32);
         lineSeparator.GetComponent<RectTransform>().SetSizeWithCurrentAnchors(RectTransform.Axis.Vertical, 2);
-        lineSeparator.transform.SetParent(inventoryPanel);
+        lineSeparator.transform.SetParent(inventoryPanel, false);
     }
 
     public void ToggleInventory()

@@ -2,6 +2,7 @@ using FishNet.Connection;
 using FishNet.Managing;
 using FishNet.Object;
 using GlobalData;
+using Newtonsoft.Json;
 using static NebulaGrid;
 using System;
 using System.Collections.Generic;
@@ -138,9 +139,9 @@ public class LoginCheck : NetworkBehaviour
 
         //Converts from a string to Dictionary<SkillTypes, int>
         Dictionary<SkillTypes, int> skills = new Dictionary<SkillTypes, int>();
-        // The dictionary built from JsonUtility is copied entry by entry into skills; a repeated
+        // The dictionary read from the JSON text is copied entry by entry into skills; a repeated
         // key makes Add throw.
-        var json = JsonUtility.FromJson<Dictionary<SkillTypes, int>>(packet.skills);
+        var json = JsonConvert.DeserializeObject<Dictionary<SkillTypes, int>>(packet.skills);
         foreach (var keyValuePair in json)
         {
             skills.Add(keyValuePair.Key, keyValuePair.Value);

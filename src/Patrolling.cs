@@ -12,11 +12,9 @@ public class Patrolling : States
     // Server, Client
     public override void OnStateEnter()
     {
-        // The random count is re-drawn on every loop check, so the number of waypoints added is
-        // not uniform over 3 to 10.
         if (enemyAI.waypoints.Count == 0)  // Sets a new waypoint list if this list is empty.
         {
-            for (int i = 0; i < Random.Range(3, 11); i++)
+            for (int i = 0, count = Random.Range(3, 11); i < count; i++)
                 enemyAI.waypoints.Add(new Vector2(Random.Range(-enemyAI.galaxyRadius, enemyAI.galaxyRadius), Random.Range(-enemyAI.galaxyRadius, enemyAI.galaxyRadius)));
         }
 
@@ -24,11 +22,10 @@ public class Patrolling : States
 
     public override void Tick()
     {
-        // SetState does not stop this Tick, so after switching to Chasing the rest of this method
-        // still runs against the old state.
         if (Vector2.Distance(enemyAI.transform.position, enemyAI.player.position) <= enemyAI.chaseDistance)
         {
             enemyAI.SetState(new Chasing(enemyAI));
+            return;
         }
 
         if (isPaused)

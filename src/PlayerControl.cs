@@ -1,4 +1,4 @@
-using System.Threading;
+using System.Collections;
 using FishNet.Connection;
 using FishNet.Object;
 using UnityEngine;
@@ -30,9 +30,14 @@ public class PlayerControl : ControllerParent
     private void StartStuff()
     {
         
-        new Thread(new ThreadStart(UpdatePlayerPosition)).Start(); // only the client thread updates the player position. Server updates VS. However GameState will get Server truth.
+        StartCoroutine(UpdatePlayerPosition()); // only the client updates the player position. Server updates VS. However GameState will get Server truth.
         // A click on any ObjectParent, anywhere in the scene, retargets this player.
-        ObjectParent.onClicked.AddListener((GameObject target, ObjectParent objectParent) => SetTarget(target, objectParent));
+        ObjectParent.onClicked.AddListener(SetTarget);
+    }
+
+    private void OnDestroy()
+    {
+        ObjectParent.onClicked.RemoveListener(SetTarget);
     }
 
     [SerializeField] private float zoomSpeed = 1.5f;
@@ -52,12 +57,12 @@ public class PlayerControl : ControllerParent
     /// Every 500 ms, sends the currentLocation and currentRotation cached by Movement, so the
     /// server hears of the ship up to half a second late. Nothing is sent while PlayerShip is null.
     /// </summary>
-    private void UpdatePlayerPosition()
+    private IEnumerator UpdatePlayerPosition()
     {
         while (true)
         {
             //a jittery solution to position updates. Problems arise from networking
-            Thread.Sleep(500);
+            yield return new WaitForSeconds(.5f);
             //if player ship is null (scene likely not loaded yet) dont update position
             if (PlayerShip == null)
             {
@@ -132,7 +137,8 @@ public class PlayerControl : ControllerParent
     private void UIButtons() // separate handling
     {
         // Letter hotkeys are ignored while typing, so chat text doesn't toggle panels. Return is
-        // handled either way: it sends the message while typing and opens chat otherwise.
+        // handled either way: it sends the message while typing and opens chat otherwise; while
+        // docked, DockedUpdate opens chat.
         if(!connectionManager.uiHandlerScript.chatBox.isTyping)
         {
             if (Input.GetKeyDown(KeyCode.O))
@@ -152,7 +158,7 @@ public class PlayerControl : ControllerParent
                 Key_M();
             }
         }   
-        if(Input.GetKeyDown(KeyCode.Return))
+        if(Input.GetKeyDown(KeyCode.Return) && playerState != PlayerState.Docked)
         {
             if(connectionManager.uiHandlerScript.chatBox.isTyping)
                 connectionManager.uiHandlerScript.chatBox.OnInputFieldEndEdit(connectionManager.uiHandlerScript.chatBox.chatInputField.text);

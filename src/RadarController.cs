@@ -136,6 +136,8 @@ public class RadarController : MonoBehaviour, ICustomPointerHandler
 
     public void OnWarp() {
         //player was warped, nullify the tracked objects
+        foreach (Image objIcon in trackedObjects.Values)
+            Destroy(objIcon.gameObject);
         trackedObjects.Clear();
     }
 

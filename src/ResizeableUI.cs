@@ -232,7 +232,7 @@ public class ResizeableUI : MonoBehaviour
     public void Restore()
     {
         Target.sizeDelta = originalSize;
-        Target.localScale = Vector2.one;
+        Target.localScale = Vector3.one;
         minimizedObj.SetActive(false);
         canvasGroup.interactable = true;
         canvasGroup.blocksRaycasts = true;

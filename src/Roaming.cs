@@ -3,13 +3,15 @@ using UnityEngine;
 public class Roaming : States
 {
     public Roaming(EnemyAI enemyAI) : base(enemyAI) { }  
+    bool targetChosen = false;
 
     // Server, Client
     public override void Tick()   // Gets called every frame by the enemyAI.
     {
-        // A new target is drawn on every frame, so with no base or hyperlane the previous
+        // A target is drawn on the first tick only; with no base or hyperlane the previous
         // roamTarget is kept.
-        int rand = Random.Range(0, 3); 
+        int rand = targetChosen ? -1 : Random.Range(0, 3);
+        targetChosen = true;
 
         switch (rand)
         {

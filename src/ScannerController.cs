@@ -136,7 +136,8 @@ public class ScannerController : MonoBehaviour, ICustomPointerHandler
     }
 
     public void ClearTarget() { //cleanup camera
-        // Only the reference is dropped; the RenderTexture is not released here.
+        // The RenderTexture is destroyed here, so the next SetTarget makes a new one.
+        Destroy(rt);
         rt = null;
         image.texture = blankScanner.texture;
         isTargeting = false;

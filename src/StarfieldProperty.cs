@@ -22,7 +22,6 @@ public class StarfieldProperty : MonoBehaviour
     private void Update()
     {
         transform.position = _camera.transform.position + new Vector3(0,0,200);
-        _propBlock.Clear();
         // Example: x = 400, lossyScale 10, density 2 and randomMult 1 give 400 / 10 * 2 * 1 = 80.
         _propBlock.SetVector("_PlayerPos", base.transform.position / base.transform.lossyScale.x * _Shader.GetFloat("_Density") * randomMult);
         GetComponent<Renderer>().SetPropertyBlock(_propBlock);        

@@ -56,12 +56,12 @@ public class SystemGenerator : MonoBehaviour
             // the next pass.
             yield return new WaitForSeconds(.01f);
             // Handle spawning queue (existing code)
-            while (spawningQueue.Count > 0)
+            for (int queued = spawningQueue.Count; queued > 0; queued--)
             {
                 KeyValuePair<ObjectTypes, byte[]> nextObject = spawningQueue.Dequeue();
                 // A static object whose orbit parent has not spawned returns false and goes to the
                 // back of the queue. The rest of the queue, possibly including that parent, is
-                // handled before it is tried again.
+                // handled before it is tried again on the next pass.
                 if (!CreateObjectFromPacket(nextObject.Key, nextObject.Value))
                     spawningQueue.Enqueue(nextObject);
             }
@@ -449,8 +449,8 @@ private bool CreateObjectFromPacket(ObjectTypes type, byte[] packet)
 }
 
         /// <summary>
-        /// Updates expect the object to already exist under obj.objectID. Only the orbit-parent
-        /// check returns early; a missing object ID is looked up with the indexer, which throws.
+        /// Updates for an object that does not exist yet under obj.objectID, or whose orbit parent
+        /// is unknown, are skipped.
         /// </summary>
         public void UpdateObject(ObjectTypes type, byte[] packet)
         {
@@ -463,6 +463,8 @@ private bool CreateObjectFromPacket(ObjectTypes type, byte[] packet)
                 if (obj.objectOrbitParent != -1)
                     if (!staticObjects.ContainsKey(obj.objectOrbitParent))
                         return;
+                if (!staticObjects.ContainsKey(obj.objectID))
+                    return;
                 SunObject updatingStar = (staticObjects[obj.objectID] as SunObject);
                 updatingStar.objectName = obj.name;
                 updatingStar.gameObject.name = obj.name;
@@ -487,6 +489,8 @@ private bool CreateObjectFromPacket(ObjectTypes type, byte[] packet)
                 if (obj.objectOrbitParent != -1)
                     if (!staticObjects.ContainsKey(obj.objectOrbitParent))
                         return;
+                if (!staticObjects.ContainsKey(obj.objectID))
+                    return;
                 PlanetObject updatingPlanet = (staticObjects[obj.objectID] as PlanetObject);
                 updatingPlanet.objectName = obj.name;
                 updatingPlanet.gameObject.name = obj.name;
@@ -512,6 +516,8 @@ private bool CreateObjectFromPacket(ObjectTypes type, byte[] packet)
                 if (obj.objectOrbitParent != -1)
                     if (!staticObjects.ContainsKey(obj.objectOrbitParent))
                         return;
+                if (!staticObjects.ContainsKey(obj.objectID))
+                    return;
                 MoonObject updatingMoon = (staticObjects[obj.objectID] as MoonObject);
                 updatingMoon.objectName = obj.name;
                 updatingMoon.gameObject.name = obj.name;
@@ -539,6 +545,8 @@ private bool CreateObjectFromPacket(ObjectTypes type, byte[] packet)
                 if (obj.objectOrbitParent != -1)
                     if (!staticObjects.ContainsKey(obj.objectOrbitParent))
                         return;
+                if (!staticObjects.ContainsKey(obj.objectID))
+                    return;
                 WormholeObject updatingWormhole = (staticObjects[obj.objectID] as WormholeObject);
                 updatingWormhole.objectName = obj.name;
                 updatingWormhole.gameObject.name = obj.name;
@@ -590,7 +598,7 @@ private bool CreateObjectFromPacket(ObjectTypes type, byte[] packet)
         case ObjectTypes.Starbase:
             {
                 StarBaseObjectPacket obj = GlobalVariables.ToObjectInfo<StarBaseObjectPacket>(packet);
-                StarbaseObject updatingBase = (dynamicObjects[obj.objectID] as StarbaseObject);
+                StarbaseObject updatingBase = (dynamicObjects.GetValueOrDefault(obj.objectID) as StarbaseObject);
             }
             break;
         case ObjectTypes.HQBase:
@@ -598,7 +606,7 @@ private bool CreateObjectFromPacket(ObjectTypes type, byte[] packet)
         case ObjectTypes.AiStation:
             {
                 AiStationObjectPacket obj = GlobalVariables.ToObjectInfo<AiStationObjectPacket>(packet);
-                AiStaiton updatingBase = (dynamicObjects[obj.objectID] as AiStaiton);
+                AiStaiton updatingBase = (dynamicObjects.GetValueOrDefault(obj.objectID) as AiStaiton);
             }
             break;
 
@@ -624,7 +632,8 @@ private bool CreateObjectFromPacket(ObjectTypes type, byte[] packet)
                 #region Discharge Stuff
                 case DischargeType.Projectile:
                     {
-
+                        if (systemParent == null)
+                            return false;
                         ProjectileObjectPacket obj = GlobalVariables.ToObjectInfo<ProjectileObjectPacket>(packet);
                         ProjectileDischarge newProjectile = dischargeGenerator.NewProjectileDischargeObject(obj);
                         newProjectile.transform.parent = systemParent.transform;

@@ -66,9 +66,9 @@ public class UserOptions : MonoBehaviour
         }
 
         resolutionDropdown.AddOptions(resolutionOptions);
-        // Overwrites the saved index LoadSettings applied with the index of the running
-        // resolution.
-        resolutionDropdown.value = currentResolutionIndex;
+        // Shows the saved index LoadSettings applied; the running resolution's index is only the
+        // fallback.
+        resolutionDropdown.value = PlayerPrefs.GetInt("resolutionIndex", currentResolutionIndex);
         resolutionDropdown.RefreshShownValue();
 
         // Quality settings
@@ -102,13 +102,13 @@ public class UserOptions : MonoBehaviour
         serverOptions.Add("Test");
         serverDropdown.AddOptions(serverOptions);
         serverDropdown.value = PlayerPrefs.GetInt("server", 0); // Default to main server
-
+        userChangedIP = false;
     }
 
     public void SetResolution(int resolutionIndex)
     {
-        // A stored index beyond the current resolution list, for example after a monitor change,
-        // throws here.
+        // An index beyond the current resolution list throws here; LoadSettings keeps a stored index,
+        // for example one saved before a monitor change, within the list.
         Resolution resolution = resolutions[resolutionIndex];
         Screen.SetResolution(resolution.width, resolution.height, Screen.fullScreen);
 
@@ -171,8 +171,7 @@ public class UserOptions : MonoBehaviour
 
     public void SetServer(int serverIndex)
     {
-        // Any call marks a server change, including the one from LoadSettings, so confirming
-        // options always reconnects.
+        // Any call marks a server change; Start clears the mark its own loading set.
         userChangedIP = true;
         PlayerPrefs.SetInt("server", serverIndex);
     }
@@ -180,7 +179,7 @@ public class UserOptions : MonoBehaviour
     public void LoadSettings()
     {
         // Load and apply saved resolution
-        int resolutionIndex = PlayerPrefs.GetInt("resolutionIndex", resolutions.Length - 1);
+        int resolutionIndex = Mathf.Min(PlayerPrefs.GetInt("resolutionIndex", resolutions.Length - 1), resolutions.Length - 1);
         SetResolution(resolutionIndex);
         resolutionDropdown.value = resolutionIndex;
 
@@ -215,8 +214,6 @@ public class UserOptions : MonoBehaviour
         contrastSlider.value = contrast;
 
         int serverSetting = PlayerPrefs.GetInt("server", 0); // Default
-        // Loading counts as a change, so the next confirm reconnects even if the server is the
-        // same.
         SetServer(serverSetting);
         serverDropdown.value = serverSetting;
     }
@@ -278,6 +275,7 @@ public class UserOptions : MonoBehaviour
             // KeyNotFoundException.
             string IP = serverDictionary[serverDropdown.options[serverDropdown.value].text];
             connectionManager.InitializeConnection(IP);      
+            userChangedIP = false;
         }
 
         uiHandlerScript.EnableLoginScreen();

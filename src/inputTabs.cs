@@ -16,11 +16,12 @@ public class InputTabs : MonoBehaviour
         {
             // Shift must already be held when Tab is pressed.
             bool shiftKeyDown = Input.GetKey(KeyCode.LeftShift) || Input.GetKey(KeyCode.RightShift);
+            GameObject selected = system.currentSelectedGameObject;
 
             if (shiftKeyDown)
             {
-                // Throws if nothing is selected or the selection has no Selectable.
-                var previous = system.currentSelectedGameObject.GetComponent<UnityEngine.UI.Selectable>().FindSelectableOnUp();
+                // Nothing moves if nothing is selected or the selection has no Selectable.
+                var previous = selected != null && selected.TryGetComponent(out UnityEngine.UI.Selectable current) ? current.FindSelectableOnUp() : null;
                 if (previous != null)
                 {
                     var inputfield = previous.GetComponent<UnityEngine.UI.InputField>();
@@ -34,7 +35,7 @@ public class InputTabs : MonoBehaviour
 
             else
             {
-                var next = system.currentSelectedGameObject.GetComponent<UnityEngine.UI.Selectable>().FindSelectableOnDown();
+                var next = selected != null && selected.TryGetComponent(out UnityEngine.UI.Selectable current) ? current.FindSelectableOnDown() : null;
 
                 if (next != null)
                 {

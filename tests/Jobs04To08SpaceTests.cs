@@ -42,15 +42,15 @@ public class Jobs04To08SpaceTests
     }
 
     /// <summary>Every ServerRpc the server stand-in receives from now on: method, arguments, arrival.</summary>
-    static ConcurrentQueue<(string method, object[] args, DateTime at)> Calls(Game game)
+    static ConcurrentQueue<(string method, object[] args, float at)> Calls(Game game)
     {
-        var calls = new ConcurrentQueue<(string, object[], DateTime)>();
+        var calls = new ConcurrentQueue<(string, object[], float)>();
         var manager = (ServerManager)typeof(GameServer.Server).GetField("server", Private).GetValue(game.Server);
-        manager.OnServerRpc += (conn, type, method, args) => calls.Enqueue((method, args, DateTime.UtcNow));
+        manager.OnServerRpc += (conn, type, method, args) => calls.Enqueue((method, args, Time.time));
         return calls;
     }
 
-    static bool Got(ConcurrentQueue<(string method, object[] args, DateTime at)> calls, string method, params object[] args)
+    static bool Got(ConcurrentQueue<(string method, object[] args, float at)> calls, string method, params object[] args)
         => calls.Any(c => c.method == method && (args.Length == 0 || c.args.Take(args.Length).SequenceEqual(args)));
 
     static void Near(Vector2 expected, Vector2 actual, float tolerance = 0.01f)
@@ -171,11 +171,11 @@ public class Jobs04To08SpaceTests
         game.Do("scroll 960 540 -9");
         Assert.Equal(8f, cam.orthographicSize, 3);
 
-        // Every 0.5 s (real time) the position goes out.
+        // Every 0.5 s (game time) the position goes out.
         int before = calls.Count(c => c.method == "UpdatePosition");
         Assert.True(game.Until(() => calls.Count(c => c.method == "UpdatePosition") >= before + 2));
         var sends = calls.Where(c => c.method == "UpdatePosition").TakeLast(2).ToList();
-        Assert.InRange((sends[1].at - sends[0].at).TotalSeconds, 0.45, 0.75);
+        Assert.InRange(sends[1].at - sends[0].at, 0.45, 0.75);
         var sent = (Vector2)sends[1].args[0];
         Near(ship.transform.position, sent, 0.01f);
 

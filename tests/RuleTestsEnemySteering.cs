@@ -29,7 +29,7 @@ public class RuleTestsEnemySteering
             helper();
             return (Mathf.DeltaAngle(rot, ai.transform.eulerAngles.z), (Vector3)Velocity.GetValue(ai));
         }
-        const float thrust = 600f / 3600f;   // thrust / mass * deltaTime², per call
+        const float thrust = 10f / 60f;   // thrust / mass * deltaTime, per call
 
         Is(-3f, new Vector3(10, 0, 0), After(Vector3.zero, 0, new Vector3(10, 0, 0), ai.TurnTowardsVelocity));
         Is(0f, Vector3.zero, After(Vector3.zero, 0, Vector3.zero, ai.TurnTowardsVelocity));

@@ -100,7 +100,7 @@ public class RuleTestsLanguageAndMap
             if (savedFile != null) File.Delete(file);
             GalaxyMap.GetMap();   // no file: a new empty map, saved
             Assert.True(File.Exists(file));
-            Assert.Throws<KeyNotFoundException>(() => GalaxyMap.GetGalaxy(0));
+            Assert.Empty(GalaxyMap.GetGalaxy(0));
 
             var sol = new SystemDataPacket { Name = "Sol", systemID = 4, galaxyID = 0, pos = new Vector2(3, -2), DangerDepth = 1.5f, Connections = new[] { 5 } };
             GalaxyMap.AddSystem(sol);
@@ -117,7 +117,7 @@ public class RuleTestsLanguageAndMap
             Assert.Equal(new[] { 5 }, galaxy[4].Connections);
 
             File.WriteAllText(file, "not a map");
-            GalaxyMap.GetMap();   // unreadable: the error is printed and the map kept
+            GalaxyMap.GetMap();   // unreadable: the error is logged and the map kept
             Assert.Equal("Vega", GalaxyMap.GetGalaxy(0)[5].Name);
         }
         finally

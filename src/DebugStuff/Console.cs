@@ -132,7 +132,6 @@ namespace DebugStuff
 
             // Draw the main console window
             consoleRect = GUI.Window(0, consoleRect, ConsoleWindow, "Debug Console");
-            consoleRect = GUI.Window(0, consoleRect, ConsoleWindow, "Debug Console");
 
             // Handle mouse down event for starting console resize
             if (Event.current.type == EventType.MouseDown && resizeHandleRect.Contains(Event.current.mousePosition))

@@ -263,7 +263,7 @@ namespace GameServer
             Send(s, "SendCharacterInfo", new CharacterPacket
             {
                 name = c.name, affinity = c.affinity, currency = c.currency, experience = c.experience,
-                skills = JsonUtility.ToJson(c.skills ?? new Dictionary<SkillTypes, int>()),
+                skills = new SkillsScript(c.skills ?? new Dictionary<SkillTypes, int>(), c.experience).ToPacket(),
             }.ToByteArray());
             Send(s, "SendUserSystemInfo", new SystemDataPacket
             {
