@@ -93,7 +93,10 @@ public class PlayerControl : ControllerParent
         }
 
         // Only OpenSpace reads flight keys, and Docked only handles Return. UIButtons, zoom and
-        // follow still run in every state once a ship exists.
+        // follow still run in every state once a ship exists; UIButtons runs first, while the
+        // state is still the one this frame began in.
+        UIButtons();
+
         switch(playerState)
         {
             case PlayerState.Login:
@@ -110,8 +113,6 @@ public class PlayerControl : ControllerParent
             break;
         }
         
-
-        UIButtons();
 
         // Update the offset value with scroll wheel input
         float scrollInput = Input.GetAxis("Mouse ScrollWheel");
@@ -138,7 +139,7 @@ public class PlayerControl : ControllerParent
     {
         // Letter hotkeys are ignored while typing, so chat text doesn't toggle panels. Return is
         // handled either way: it sends the message while typing and opens chat otherwise; while
-        // docked, DockedUpdate opens chat.
+        // docked, DockedUpdate handles it.
         if(!connectionManager.uiHandlerScript.chatBox.isTyping)
         {
             if (Input.GetKeyDown(KeyCode.O))

@@ -21,6 +21,20 @@ public class Job01LoginInputAndAnswersTests
         game.Do("release shift");
         Assert.Equal("Password (GameObject)", Selected());
 
+        // With nothing selected, Tab and Shift+Tab move nothing and throw nothing.
+        var errors = new System.Collections.Generic.List<string>();
+        UnityEngine.Application.LogCallback log = (text, stack, type) => { if (type == UnityEngine.LogType.Exception) errors.Add(text); };
+        UnityEngine.Application.logMessageReceived += log;
+        game.Do("click 5 5");
+        Assert.Equal("null", Selected());
+        game.Do("key Tab");
+        game.Do("hold shift");
+        game.Do("key Tab");
+        game.Do("release shift");
+        UnityEngine.Application.logMessageReceived -= log;
+        Assert.Empty(errors);
+        Assert.Equal("null", Selected());
+
         game.Do("type LoginScreen/Panel/Username test@test.test");
         game.Do("type LoginScreen/Panel/Password test.test");
         game.Do("key enter");

@@ -19,6 +19,10 @@ public class Job03CreateCharacterTests
         Assert.Equal("Needs to be between 3 and 16 characters.", Confirm("Al"));
         Assert.Equal("Needs to be between 3 and 16 characters.", Confirm("Seventeen Letters"));
         Assert.Equal("Invalid Characters: #!", Confirm("Bad#Na#me!"));
+        var filtered = (System.Collections.Generic.List<string>)typeof(CharacterSelectionScript)
+            .GetField("invalidNames", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).GetValue(game.Find<CharacterSelectionScript>());
+        filtered.Add("rude name");
+        Assert.Equal("Filtered word detected.", Confirm("Rude Name"));
         Assert.True(game.Object("CharacterSelection/Creation").activeSelf);
 
         Confirm("ann");

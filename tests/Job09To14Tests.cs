@@ -104,6 +104,14 @@ public class Job09To14Tests : IDisposable
         Assert.False(player.PlayerShip.gameObject.activeSelf);
         Assert.Equal("Sol Station", game.Text("GameUI/Station/Window/Handle/Title"));
         Assert.Equal("Sol Station", game.Text("GameUI/Station/Window/LocalPanel/Name"));
+        // Return opens the chat while docked, and closes it again.
+        var chat = game.Find<ChatBox>();
+        game.Do("key Return");
+        Assert.True(chat.isTyping);
+        Assert.Equal(PlayerState.ChatBox, player.GetPlayerState());
+        game.Do("key Return");
+        Assert.False(chat.isTyping);
+        Assert.Equal(PlayerState.Docked, player.GetPlayerState());
         foreach (var tab in new[] { "Trade", "Seminar", "Hangar", "Local" })
         {
             game.Do($"click GameUI/Station/Window/{tab}Tab");
@@ -123,7 +131,7 @@ public class Job09To14Tests : IDisposable
     static void WarpToVega(Game game, PlayerControl player)
     {
         player.PlayerShip.transform.position = new Vector3(26, -58, player.PlayerShip.transform.position.z);
-        RealWait(game, 0.7);   // the position goes to the server every 0.5 s of real time
+        RealWait(game, 0.7);   // the position goes to the server every 0.5 s
         game.Do("key F");
         Assert.True(game.Until(() => GameObject.Find("Sol Gate") != null), "no warp");
         game.Frames(5);
@@ -324,6 +332,16 @@ public class Job09To14Tests : IDisposable
             game.Do("click OptionsMenu/Panel/Exit");
             Assert.False(game.Object("OptionsMenu").activeSelf);
             Assert.True(game.Object("LoginScreen").GetComponent<Canvas>().enabled);
+
+            // A saved resolution past this screen's list (saved on another monitor) loads as its last one.
+            PlayerPrefs.SetInt("resolutionIndex", 99);
+            InstanceFinder.ClientManager.StopConnection();
+            Engine.Reset();
+            Scenes.BuildGame("127.0.0.1", game.Port);
+            game.Frames(3);
+            game.Do("click LoginScreen/Panel/Options");
+            game.Frames(1);
+            Assert.Equal(defaults, Options(game));
         }
         finally
         {

@@ -33,6 +33,10 @@ public class Job19BackgroundTests
         Near(cam.position, stars.transform.position);
         float density = stars._Shader.GetFloat("_Density") * stars.randomMult / stars.transform.lossyScale.x;
         Near(stars0 + camMoved * density, Block(stars.GetComponent<Renderer>(), "_PlayerPos"));
+
+        stars.SetOffset(new Vector2(3, 4));
+        game.Frames(1);
+        Near(new Vector2(3, 4), Block(stars.GetComponent<Renderer>(), "_Offset"), 1e-4f);
     }
 
     static Vector2 Block(Renderer renderer, string name)

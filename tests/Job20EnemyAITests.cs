@@ -55,10 +55,18 @@ public class Job20EnemyAITests
         // Each patrol pass (here one waypoint where the ship already is) roams three times in ten;
         // a roaming ship heads for a random point, an AIBase or a Hyperlane.
         var roamTargets = new HashSet<Vector3>();
+        var targetsOfEachRoam = new Dictionary<States, HashSet<Vector3>>();
+        States last = null;
         Vector3 aiBase = Engine.FindPath("AIBase").transform.position, lane = Engine.FindPath("Hyperlane").transform.position;
         RunUntil("none", () =>
         {
             if (ai.currState == "Roaming") roamTargets.Add(ai.roamTarget);
+            if (ai.currState == "Roaming" && ai.currentState == last)
+            {
+                targetsOfEachRoam.TryAdd(last, new HashSet<Vector3>());
+                targetsOfEachRoam[last].Add(ai.roamTarget);
+            }
+            last = ai.currentState;
             if (ai.currState != "Patrolling") return;
             ai.waypoints.Clear();
             ai.waypoints.Add(ai.transform.position);
@@ -68,6 +76,9 @@ public class Job20EnemyAITests
         Assert.Contains(lane, roamTargets);
         Assert.All(roamTargets.Where(t => t != aiBase && t != lane), t => Assert.True(Mathf.Abs(t.x) <= ai.galaxyRadius && Mathf.Abs(t.y) <= ai.galaxyRadius));
         Assert.Equal(new[] { "Patrolling", "Roaming" }, states.Skip(5).Distinct().OrderBy(s => s));
+        // A roaming ship keeps the target it drew while it roams.
+        Assert.Contains(targetsOfEachRoam.Values, t => t.Count > 0);
+        Assert.All(targetsOfEachRoam.Values, t => Assert.Single(t));
 
         // Far from the world's origin the ship, at rest and facing to the right of it, still turns to its target and reaches it.
         ai.transform.SetPositionAndRotation(new Vector3(60, 60, 0), Quaternion.Euler(0, 0, -90));
@@ -82,5 +93,13 @@ public class Job20EnemyAITests
         Commands.Apply("set Target Transform.position 20 5 0");
         Assert.True(RunUntil("Chasing"));
         Assert.True(RunUntil("Attacking"));
+
+        // Idle left within three seconds does not send the ship on patrol later.
+        ai.enabled = false;
+        var chasing = new Chasing(ai);
+        ai.SetState(new Idle(ai));
+        ai.SetState(chasing);
+        Engine.Run(3.5f);
+        Assert.Same(chasing, ai.currentState);
     }
 }

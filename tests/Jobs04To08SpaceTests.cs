@@ -79,6 +79,9 @@ public class Jobs04To08SpaceTests
         Assert.Same(player.PlayerShip, ship);
         Assert.Equal(1001, ship.ObjectID);
         Assert.Equal("Test Pilot", player.character.owner_name);
+        // The server writes the skills with the game's own ToPacket; they arrive whole.
+        Assert.Equal(2, player.character.skillsScript.GetSkill(SkillTypes.Piloting));
+        Assert.Equal(1, player.character.skillsScript.GetSkill(SkillTypes.Weaponry));
         Near(new Vector2(0, -55), ship.transform.position);
         Near(new Vector2(30, -60), game.Object("Sol/Vega Gate").transform.position);
         var stations = sol.GetComponentsInChildren<DynamicObject>().ToDictionary(o => o.objectName);
@@ -116,6 +119,14 @@ public class Jobs04To08SpaceTests
         Assert.Equal(1f, engine.main.startLifetime.constant);
         Assert.Equal(2f, engine.trails.widthOverTrail.constant);   // the engine entry 0, not the weapon one
         Assert.DoesNotContain(log, line => line.Contains("not found in particle system"));
+
+        // A planet whose orbit parent never comes waits in the queue without holding up the frames or the objects after it.
+        var generator = game.Find<SystemGenerator>();
+        generator.EnqueueObject(ObjectTypes.Planet, new PlanetObjectPacket { name = "Orphan", objectID = 900, objectOrbitParent = 999 }.ToByteArray());
+        generator.EnqueueObject(ObjectTypes.Planet, new PlanetObjectPacket { name = "Rogue", objectID = 901, objectOrbitParent = -1, objectScale = 1 }.ToByteArray());
+        Assert.True(System.Threading.Tasks.Task.Run(() => game.Frames(3)).Wait(TimeSpan.FromSeconds(10)), "the spawning queue never empties");
+        Assert.NotNull(game.Object("Sol/Rogue"));
+        Assert.Null(game.Object("Sol/Orphan"));
     }
 
     [Fact]
@@ -178,6 +189,11 @@ public class Jobs04To08SpaceTests
         Assert.InRange(sends[1].at - sends[0].at, 0.45, 0.75);
         var sent = (Vector2)sends[1].args[0];
         Near(ship.transform.position, sent, 0.01f);
+        // They go out from the frame loop: none while no frame runs.
+        System.Threading.Thread.Sleep(200);
+        before = calls.Count(c => c.method == "UpdatePosition");
+        System.Threading.Thread.Sleep(1200);
+        Assert.Equal(before, calls.Count(c => c.method == "UpdatePosition"));
 
         game.Do("hold W");
         game.Do("hold D");
@@ -278,9 +294,11 @@ public class Jobs04To08SpaceTests
         Assert.Equal("Scanner (Terra)", Menu("Previous"));
         Assert.Equal("Scanner (Sol)", Menu("Previous"));
         Assert.Equal("Scanner (Sol Sentinel)", Menu("Previous"));   // wraps past the player's ship (1001)
+        var view = game.Find<ScannerController>().image.texture;
         game.Do("rclick GameUI/Scanner/Window/Handle");
         game.Do("click \"ContextMenu/Panel/Reset Target\"");
         Assert.Equal("Scanner Idle", game.Text(title));
+        Assert.True(view == null);   // the target's render texture is destroyed
         Assert.Equal("...", game.Text(distance));
         Assert.False(game.Object("GameUI/Scanner/Window/View/Arrow").activeSelf);
 
@@ -325,10 +343,13 @@ public class Jobs04To08SpaceTests
         Assert.Equal(Vector2.zero, (Vector2)game.Object("GameUI/Radar/Window").transform.localScale);
         Assert.True(game.Object("GameUI/Radar/Minimized").activeSelf);
         game.Do("click GameUI/Radar/Minimized/Restore");
-        Assert.Equal(Vector2.one, (Vector2)game.Object("GameUI/Radar/Window").transform.localScale);   // z is left 0 (see the report)
+        Assert.Equal(Vector2.one, (Vector2)game.Object("GameUI/Radar/Window").transform.localScale);
         game.Do("rclick GameUI/Radar/Window/Handle");
         game.Do("click ContextMenu/Panel/Close");
         Assert.False(radar.activeSelf);
+
+        game.Do("call GameUI/Radar/Window/Screen RadarController.OnWarp");
+        Assert.Empty(Blips());
     }
 
     [Fact]

@@ -99,9 +99,9 @@ public class RuleTestsChat
 
             Engine.Run(1.6f);
             EventSystem.current.SetSelectedGameObject(tab);
-            // Zero or more is a player id. The view then has no list of its own, so the redraw throws
-            // after the channel is set (see the report); the send goes on regardless.
-            try { chat.SetChannelView(12); } catch (KeyNotFoundException) { }
+            // Zero or more is a player id, whose view starts empty.
+            chat.SetChannelView(12);
+            Assert.Equal("", chat.chatLogText.text);
             Send(chat, "hi");
             Assert.True(TestKit.RunUntil(() => calls.Count == 1));
             calls.TryDequeue(out call);

@@ -44,6 +44,9 @@ public class RuleTestsEnemySteering
 
         // The first wander point lies wanderRadius to the right (+x); facing it, the ship thrusts.
         Is(0f, new Vector3(thrust, 0, 0), After(Vector3.zero, -90, Vector3.zero, ai.Wander));
+        // Away from the origin it lies to the right of the ship itself.
+        typeof(EnemyAI).GetField("wanderAngle", BindingFlags.Instance | BindingFlags.NonPublic).SetValue(ai, 0f);
+        Is(0f, new Vector3(thrust, 0, 0), After(new Vector3(50, 50, 0), -90, Vector3.zero, ai.Wander));
 
         // The AIBase (layer 8, in obstacleMask) 8 units ahead: the ship turns 3 degrees towards a point to its right;
         // facing away, nothing.

@@ -105,6 +105,12 @@ public class RuleTestsPhysics
         Assert.Equal(50f, ship.ShieldPoints);
         Assert.Equal(0f, ship.ShieldRegenCost);
         Assert.Equal(100f, ship.EnergyPoints);
+
+        // Full energy still pays for a shield whose regeneration costs more than energy regenerates.
+        ship.ShieldPoints = 0;
+        ship.ShieldRegenCost = 16;
+        Engine.Run(1);
+        Assert.True(ship.EnergyPoints < 100f, ship.EnergyPoints.ToString());
     }
 
     [Fact]

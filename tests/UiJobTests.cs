@@ -117,6 +117,15 @@ public class UiJobTests
         var pixels = equipment.shipOutline.sprite.texture.GetPixels32();
         Assert.Equal(new byte[] { 0, 0, 255, 255 }, pixels.Select(p => p.a).ToArray());
         Assert.All(pixels, p => Assert.Equal(0, p.r + p.g + p.b));
+
+        // Opened again, the panel's earlier silhouette is destroyed with its texture.
+        var first = equipment.shipOutline.sprite;
+        var firstTexture = first.texture;
+        equipment.gameObject.SetActive(false);
+        equipment.gameObject.SetActive(true);
+        Engine.Frame();
+        Assert.True(first == null && firstTexture == null);
+        Assert.True(equipment.shipOutline.sprite != null);
     }
 
     [Fact]
