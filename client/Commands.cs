@@ -19,7 +19,7 @@ public sealed class CommandResult
 }
 
 /// <summary>
-/// The typed commands of the start (DESIGN §9), applied between frames. Run frames with
+/// The typed commands of the start, applied between frames. Run frames with
 /// Commands.Frame() rather than Engine.Frame(): a drag feeds the IMGUI mouse over the next frames.
 /// </summary>
 public static class Commands

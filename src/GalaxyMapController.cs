@@ -27,7 +27,6 @@ public class GalaxyMapController : MonoBehaviour, IDragHandler, IScrollHandler
     // Start is called before the first frame update
     void Start()
     {
-        // Throws if galaxy 0 has no known systems.
         galaxy = GalaxyMap.GetGalaxy(0);
         PlotSystems();
     }

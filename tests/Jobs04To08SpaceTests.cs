@@ -11,7 +11,7 @@ using UnityEngine.EventSystems;
 using UnityEngine.UI;
 using Xunit;
 
-/// <summary>Jobs 4 to 8 (JOBS.md): entering Sol as "Test Pilot", flying, chat, targeting and the radar.</summary>
+/// <summary>Jobs 4 to 8: entering Sol as "Test Pilot", flying, chat, targeting and the radar.</summary>
 public class Jobs04To08SpaceTests
 {
     const BindingFlags Private = BindingFlags.NonPublic | BindingFlags.Instance | BindingFlags.Static;
@@ -202,7 +202,7 @@ public class Jobs04To08SpaceTests
         Assert.True(game.Until(() => Got(calls, "UserClearKeys")));
         game.Do("focus on");
 
-        // Issue #8: a ship update with another sprite swaps the sprite and keeps the packet's acceleration.
+        // A ship update with another sprite swaps the sprite and keeps the packet's acceleration.
         var update = new StarShipObjectPacket
         {
             name = "Test Pilot", objectID = 1001, objectAcc = 1234, objectMaxVel = 10, objectAngularRot = 900, objectWeight = 100, spriteID = 3,

@@ -1,7 +1,7 @@
 // Stand-in for the game's server (a separate program, not part of this project): answers the
-// client's [ServerRpc] calls (src/LoginCheck.cs) by the rules of DESIGN.md §7, through the networking
-// stand-in's server side, from the world in world.json. State lives in memory. One line is printed
-// per call answered: "client N (who): Call(args) -> what was sent".
+// client's [ServerRpc] calls (src/LoginCheck.cs) through the networking stand-in's server side,
+// from the world in world.json. State lives in memory. One line is printed per call answered:
+// "client N (who): Call(args) -> what was sent".
 using System;
 using System.Collections.Generic;
 using System.IO;
