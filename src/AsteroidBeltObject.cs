@@ -45,7 +45,7 @@ public class AsteroidBeltObject : StaticObject
         {
             // The wait grows with how full the belt is: with 5 of 10 spawned and replenishSpeed 4,
             // the next check comes after 2 seconds; with none spawned it is immediate.
-            yield return new WaitForSeconds((float)spawnedAsteroids.Count/(float)maxAsteroids * replenishSpeed);
+            yield return new WaitForSeconds((float)spawnedAsteroids.Count/maxAsteroids * replenishSpeed);
             // A full belt skips spawning but keeps looping, so the coroutine runs for the belt's
             // whole life.
             if (spawnedAsteroids.Count >= maxAsteroids)

@@ -11,7 +11,7 @@ public class Attacking : States
     {
         //makes target always face player
         enemyAI.TurnTowardsTarget(enemyAI.player.transform.position);
-        enemyAI.Move(enemyAI.player.gameObject.transform.position);
+        enemyAI.Move(enemyAI.player.position);
 
         if (Time.time >= enemyAI.timeOfLastAttack + enemyAI.attackDelay)
         //fires bullet	

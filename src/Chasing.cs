@@ -8,8 +8,8 @@ public class Chasing : States
     public override void Tick()   // Gets called every frame by the enemyAI.
     {
         //makes target always face player
-        enemyAI.TurnTowardsTarget(enemyAI.player.gameObject.transform.position);
-        enemyAI.Move(enemyAI.player.gameObject.transform.position);
+        enemyAI.TurnTowardsTarget(enemyAI.player.position);
+        enemyAI.Move(enemyAI.player.position);
 
         //Attack/Chase Method start
         if (Vector3.Distance(enemyAI.transform.position, enemyAI.player.position) <= enemyAI.attackDistance)

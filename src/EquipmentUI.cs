@@ -24,11 +24,9 @@ public class EquipmentUI : MonoBehaviour
 
     private void OutlineShip()
     {
-        // Duplicate sprite image
-        Sprite sprite = this.test;
         // The whole texture is used, so a sprite packed in an atlas gives the entire atlas; it
         // must also be CPU-readable or GetPixels32 throws.
-        Texture2D originalTexture = sprite.texture;
+        Texture2D originalTexture = test.texture;
 
         // Create new sprite
         Texture2D transparentCopy = ConvertToTransparentAndBlack(originalTexture, opacityThreshold);

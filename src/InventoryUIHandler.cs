@@ -293,7 +293,7 @@ public class InventoryUIHandler : MonoBehaviour, IDraggableInventory, ICustomPoi
     private void Equip(string param)
     {
         // param is the tile's itemID as text; Convert.ToInt32 throws on text that isn't a number.
-        uHandlerScript.connMan.check.UserRequestEquipItem((Convert.ToInt32(param)));
+        uHandlerScript.connMan.check.UserRequestEquipItem(Convert.ToInt32(param));
     }
 
     private void Discard(string param)

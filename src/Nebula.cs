@@ -36,7 +36,7 @@ public class Nebula : MonoBehaviour
             transform.position = player.PlayerShip.transform.position + new Vector3(0, 0, 50);
             // Example: x = 800, lossyScale 10, tiling 20 and parallax 1.5 give offset.x = 800 / 10
             // / 20 * 1.5 = 6.
-            Vector2 offset = base.transform.position / base.transform.lossyScale.x / _tiling * _Shader.GetFloat("_Parralax");
+            Vector2 offset = transform.position / transform.lossyScale.x / _tiling * _Shader.GetFloat("_Parralax");
             _Shader.SetVector("_PlayerPos", offset);
         }
     }

@@ -23,7 +23,7 @@ public class StarfieldProperty : MonoBehaviour
     {
         transform.position = _camera.transform.position + new Vector3(0,0,200);
         // Example: x = 400, lossyScale 10, density 2 and randomMult 1 give 400 / 10 * 2 * 1 = 80.
-        _propBlock.SetVector("_PlayerPos", base.transform.position / base.transform.lossyScale.x * _Shader.GetFloat("_Density") * randomMult);
+        _propBlock.SetVector("_PlayerPos", transform.position / transform.lossyScale.x * _Shader.GetFloat("_Density") * randomMult);
         GetComponent<Renderer>().SetPropertyBlock(_propBlock);        
     }
 

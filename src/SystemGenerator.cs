@@ -682,7 +682,7 @@ private bool CreateObjectFromPacket(ObjectTypes type, byte[] packet)
         {
             // A new ship is not added to dynamicObjects, matching how the player ship is kept
             // apart from other ships.
-            StarShipObject star = dynamicObjectGenerator.NewStarShipObject(GlobalVariables.ToObjectInfo<StarShipObjectPacket>(packet));
+            StarShipObject star = dynamicObjectGenerator.NewStarShipObject(obj);
             AddEngineParticle(star.gameObject, ((ThrusterItem)ThrusterListScript.thrusters[0]).ThrusterAnimationID);
             return star;
         }

@@ -108,7 +108,7 @@ public class UiHandlerScript : MonoBehaviour
         GameObject command = Instantiate(genericUI);
         // The size goes to the draggable container, not the root, so the frame and its content
         // resize together.
-        command.GetComponent<DraggableItem>().draggableContainer.gameObject.GetComponent<RectTransform>().sizeDelta = new Vector2(width, height);
+        command.GetComponent<DraggableItem>().draggableContainer.sizeDelta = new Vector2(width, height);
         command.GetComponent<MsgBox>().title.text = "Error: " + errorCode;
         command.GetComponent<MsgBox>().body.text = body + "\n(Error code: " + errorCode + ")";
         return command;

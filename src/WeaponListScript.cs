@@ -11,7 +11,7 @@ public static class WeaponListScript
     {
         {
             0,
-            (Item)new WeaponItem(0,
+            new WeaponItem(0,
                 "Basic Projectile Weapon 1",
                 "A Projectile Weapon the first",
                 GlobalData.ItemType.Weapon, GlobalData.Rarity.Scrap, 0,
@@ -20,7 +20,7 @@ public static class WeaponListScript
         },
         {
             1,
-            (Item)new WeaponItem(1,
+            new WeaponItem(1,
                 "Basic Projectile Weapon 2",
                 "A Projectile Weapon the second",
                 GlobalData.ItemType.Weapon, GlobalData.Rarity.Scrap, 0,
@@ -29,7 +29,7 @@ public static class WeaponListScript
         },
         {
             2,
-            (Item)new WeaponItem(2,
+            new WeaponItem(2,
                 "Basic Beam Weapon",
                 "A Beam Weapon",
                 GlobalData.ItemType.Weapon, GlobalData.Rarity.Scrap, 0,

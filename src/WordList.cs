@@ -50,13 +50,12 @@ public class WordList : MonoBehaviour
     /// </summary>
     public (string, string) GenerateRandomSentence()
     {
-        System.Random r = random;
         // The upper bound of Next is exclusive, so the index runs from 0 to Count - 1. With an
         // empty table, Next(0, 0) returns 0 and ElementAt(0) then throws. ElementAt walks the
         // dictionary from the start, so the cost grows with the table size.
-        var noun = Nouns.ElementAt(r.Next(0, Nouns.Count));
-        var verb = Verbs.ElementAt(r.Next(0, Verbs.Count));
-        var adj = Adjectives.ElementAt(r.Next(0, Adjectives.Count));
+        var noun = Nouns.ElementAt(random.Next(0, Nouns.Count));
+        var verb = Verbs.ElementAt(random.Next(0, Verbs.Count));
+        var adj = Adjectives.ElementAt(random.Next(0, Adjectives.Count));
 
         // The empty strings are only returned if no case below runs.
         string eng = "";
@@ -64,7 +63,7 @@ public class WordList : MonoBehaviour
 
         // The upper bound is exclusive, so this yields only 1, 2 or 3. The default branch below is
         // therefore never taken.
-        int order = r.Next(1, 4);
+        int order = random.Next(1, 4);
         switch (order)
         {
             // Order noun, verb, adjective.

@@ -180,8 +180,6 @@ namespace GlobalData
         /// </summary>
         public static byte[] ToByteArraySpecial(this List<byte[]> info)
         {
-            List<string> ALL = new List<string>();
-
             string newString = "";
 
             // Repeated string concatenation makes this quadratic in the total size for long lists.
