@@ -97,7 +97,7 @@ public class CharacterSelectionScript : MonoBehaviour
     public void RefreshSlots()
     {
         int namesCount = CharacterNames.Count;
-        long property;
+        long currency;
         Sprite sprite;
         // Slots show characters from SelectionIndex onward; if the list runs out, the remaining
         // slots show as empty.
@@ -107,8 +107,8 @@ public class CharacterSelectionScript : MonoBehaviour
             // Ship image values index shipSprites directly, so an out-of-range value throws.
             sprite = uiHandlerScript.connMan.check.systemGenerator.dynamicObjectGenerator.shipSprites[CharacterShipImages[SelectionIndex]];
             Character1Image.sprite = sprite;
-            property = CharacterCurrency[SelectionIndex];
-            Character1Desc.text = String.Format("Currency: {0}",property)+
+            currency = CharacterCurrency[SelectionIndex];
+            Character1Desc.text = String.Format("Currency: {0}",currency)+
                                   String.Format("\nAffiliation: {0}",CharacterAffinity[SelectionIndex])+
                                   "\nCurrent System: "+CharacterSystemName[SelectionIndex];
         }
@@ -124,8 +124,8 @@ public class CharacterSelectionScript : MonoBehaviour
             Character2Name.text = CharacterNames[SelectionIndex+1];
             sprite = uiHandlerScript.connMan.check.systemGenerator.dynamicObjectGenerator.shipSprites[CharacterShipImages[SelectionIndex+1]];
             Character2Image.sprite = sprite;
-            property = CharacterCurrency[SelectionIndex+1];
-            Character2Desc.text = String.Format("Currency: {0}",property)+
+            currency = CharacterCurrency[SelectionIndex+1];
+            Character2Desc.text = String.Format("Currency: {0}",currency)+
                                   String.Format("\nAffiliation: {0}",CharacterAffinity[SelectionIndex+1])+
                                   "\nCurrent System: "+CharacterSystemName[SelectionIndex+1];
         }
@@ -142,8 +142,8 @@ public class CharacterSelectionScript : MonoBehaviour
             Character3Name.text = CharacterNames[SelectionIndex+2];
             sprite = uiHandlerScript.connMan.check.systemGenerator.dynamicObjectGenerator.shipSprites[CharacterShipImages[SelectionIndex+2]];
             Character3Image.sprite = sprite;
-            property = CharacterCurrency[SelectionIndex+2];
-            Character3Desc.text = String.Format("Currency: {0}",property)+
+            currency = CharacterCurrency[SelectionIndex+2];
+            Character3Desc.text = String.Format("Currency: {0}",currency)+
                                   String.Format("\nAffiliation: {0}",CharacterAffinity[SelectionIndex+2])+
                                   "\nCurrent System: "+CharacterSystemName[SelectionIndex+2];
         }
@@ -160,8 +160,8 @@ public class CharacterSelectionScript : MonoBehaviour
             Character4Name.text = CharacterNames[SelectionIndex+3];
             sprite = uiHandlerScript.connMan.check.systemGenerator.dynamicObjectGenerator.shipSprites[CharacterShipImages[SelectionIndex+3]];
             Character4Image.sprite = sprite;
-            property = CharacterCurrency[SelectionIndex+3];
-            Character4Desc.text = String.Format("Currency: {0}",property)+
+            currency = CharacterCurrency[SelectionIndex+3];
+            Character4Desc.text = String.Format("Currency: {0}",currency)+
                                   String.Format("\nAffiliation: {0}",CharacterAffinity[SelectionIndex+3])+
                                   "\nCurrent System: "+CharacterSystemName[SelectionIndex+3];
         }

@@ -73,30 +73,30 @@ public class DynamicObjectGenerator : MonoBehaviour
     /// Stations get speed, position and rotation only. Acceleration and Weight stay 0, which would
     /// make Brake divide by zero.
     /// </summary>
-    public AiStaiton GetNewAIStationObject(GlobalData.AiStationObjectPacket starBaseObjectPacket)
+    public AiStaiton GetNewAIStationObject(GlobalData.AiStationObjectPacket aiStationObjectPacket)
     {
         var shipObject = ObjectGameObject();
         var shipObjectScript = shipObject.AddComponent<AiStaiton>();
 
         shipObjectScript.objectType = GlobalData.ObjectTypes.AiStation;
         shipObjectScript.Renderer = shipObject.AddComponent<SpriteRenderer>();
-        shipObjectScript.SpriteId = starBaseObjectPacket.spriteID;
+        shipObjectScript.SpriteId = aiStationObjectPacket.spriteID;
 
         // spriteID must be a key in stationSprites.
         shipObjectScript.Renderer.sprite = stationSprites[shipObjectScript.SpriteId];
         shipObjectScript.gameObject.AddComponent<PolygonCollider2D>();
 
-        shipObjectScript.objectID = starBaseObjectPacket.objectID;
-        shipObjectScript.objectName = starBaseObjectPacket.name;
-        shipObjectScript.name = starBaseObjectPacket.name;
+        shipObjectScript.objectID = aiStationObjectPacket.objectID;
+        shipObjectScript.objectName = aiStationObjectPacket.name;
+        shipObjectScript.name = aiStationObjectPacket.name;
 
-        shipObjectScript.MaxVelocity = starBaseObjectPacket.objectMaxVel;
-        shipObjectScript.truePosition = new Vector3(starBaseObjectPacket.position.x, starBaseObjectPacket.position.y, -4.0f);
+        shipObjectScript.MaxVelocity = aiStationObjectPacket.objectMaxVel;
+        shipObjectScript.truePosition = new Vector3(aiStationObjectPacket.position.x, aiStationObjectPacket.position.y, -4.0f);
 
-        shipObjectScript.trueRotation = starBaseObjectPacket.rotation;
+        shipObjectScript.trueRotation = aiStationObjectPacket.rotation;
 
-        shipObjectScript.transform.position = new Vector3(starBaseObjectPacket.position.x, starBaseObjectPacket.position.y, -4.0f);
-        shipObjectScript.transform.rotation = Quaternion.Euler(0.0f, 0.0f, starBaseObjectPacket.rotation);
+        shipObjectScript.transform.position = new Vector3(aiStationObjectPacket.position.x, aiStationObjectPacket.position.y, -4.0f);
+        shipObjectScript.transform.rotation = Quaternion.Euler(0.0f, 0.0f, aiStationObjectPacket.rotation);
         return shipObjectScript;
     }
 

@@ -236,23 +236,23 @@ public class EnemyAI : MonoBehaviour
 
         float speed = velocity.magnitude;
 
-        float directionToUse;
+        float prediction;
 
         // Predicts distance/speed seconds ahead, capped at maxPrediction. At distance 50, speed 5
         // gives 10 seconds, which caps to 5; speed 20 gives 2.5 seconds.
         if (speed <= distance / maxPrediction)   // If the agent is slow compared to the distance, cap the prediction at maxPrediction.
         {
-            directionToUse = maxPrediction;
+            prediction = maxPrediction;
         }
         else
         {
-            directionToUse = distance / speed;
+            prediction = distance / speed;
         }
 
         // If the speed that the agent is going is smaller than the distance to the target divided by maxPrediction,
         // we predict maxPrediction ahead. If it's not then we predict distance divided by speed ahead.
 
-        Vector3 expectedTarget = target + targetVelocity * directionToUse;
+        Vector3 expectedTarget = target + targetVelocity * prediction;
 
         Move(expectedTarget);
 

@@ -86,7 +86,7 @@ public class LoginCheck : NetworkBehaviour
             LoginStates.InvalidInfo => "Invalid credentials",
             LoginStates.Suspended => "Account is temporarily suspended",
             LoginStates.PermaBan => "Account is permanently banned.",
-            _ => RespondToClientInlineBlock(),
+            _ => ContactAdministrator(),
         };
 
         connMan.UpdateUI(str);
@@ -96,7 +96,7 @@ public class LoginCheck : NetworkBehaviour
     /// This runs only as the switch default, so the message box opens in the same call that builds
     /// the returned text.
     /// </summary>
-    string RespondToClientInlineBlock()
+    string ContactAdministrator()
     {
         connMan.uiHandlerScript.MsgBox(1001);
         return "Please contact an administrator or email support@studio.example. Error code: 1001";
@@ -141,8 +141,8 @@ public class LoginCheck : NetworkBehaviour
         Dictionary<SkillTypes, int> skills = new Dictionary<SkillTypes, int>();
         // The dictionary read from the JSON text is copied entry by entry into skills; a repeated
         // key makes Add throw.
-        var json = JsonConvert.DeserializeObject<Dictionary<SkillTypes, int>>(packet.skills);
-        foreach (var keyValuePair in json)
+        var parsedSkills = JsonConvert.DeserializeObject<Dictionary<SkillTypes, int>>(packet.skills);
+        foreach (var keyValuePair in parsedSkills)
         {
             skills.Add(keyValuePair.Key, keyValuePair.Value);
         }
@@ -326,7 +326,7 @@ public class LoginCheck : NetworkBehaviour
     {
     }
     [ServerRpc(RequireOwnership = false)]
-    public void UpdatePosition(Vector2 vector2, float rotation, Vector2 vel, NetworkConnection conn = null)
+    public void UpdatePosition(Vector2 position, float rotation, Vector2 vel, NetworkConnection conn = null)
     {
     }
 

@@ -237,15 +237,15 @@ public class ParticleManager : MonoBehaviour
     /// velocity; 0 means local space without it. Any other value, or null, only logs and leaves
     /// both unchanged.
     /// </summary>
-    private void ShouldInheritVelocity(float? theBool)
+    private void ShouldInheritVelocity(float? inherit)
     {
-        if ((int?)theBool == 1)
+        if ((int?)inherit == 1)
         {
             // Set simulation space to World for inheriting velocity
             main.simulationSpace = ParticleSystemSimulationSpace.World;
             velocity.enabled = true;
         }
-        else if ((int?)theBool == 0)
+        else if ((int?)inherit == 0)
         {
             // Set simulation space to Local for not inheriting velocity
             main.simulationSpace = ParticleSystemSimulationSpace.Local;
@@ -262,14 +262,14 @@ public class ParticleManager : MonoBehaviour
     /// the second half of each particle's life; 2 fades in over the first quarter; 3 fades in over
     /// the first quarter and out over the last.
     /// </summary>
-    private void ShouldFadeOut(float? theBool)
+    private void ShouldFadeOut(float? fadeMode)
     {
-        if ((int)theBool.Value == 0)
+        if ((int)fadeMode.Value == 0)
         {
-            theBool = 0;
+            fadeMode = 0;
         }
         //Fades particles Linear.
-        else if ((int)theBool.Value == 1)
+        else if ((int)fadeMode.Value == 1)
         {
             ColorOverLifetimeModule colorOverLifetime = _particleSystem.colorOverLifetime;
             colorOverLifetime.enabled = true;
@@ -285,7 +285,7 @@ public class ParticleManager : MonoBehaviour
             colorOverLifetime.color = new MinMaxGradient(gradient);
         }
         //fades particles in.
-        else if ((int)theBool.Value == 2)
+        else if ((int)fadeMode.Value == 2)
         {
             ColorOverLifetimeModule colorOverLifetime = _particleSystem.colorOverLifetime;
             colorOverLifetime.enabled = true;
@@ -301,7 +301,7 @@ public class ParticleManager : MonoBehaviour
             colorOverLifetime.color = new MinMaxGradient(gradient);
         }
         //fades particles in and out, sustained for a bit. 
-        else if ((int)theBool.Value == 3)
+        else if ((int)fadeMode.Value == 3)
         {
             ColorOverLifetimeModule colorOverLifetime = _particleSystem.colorOverLifetime;
             colorOverLifetime.enabled = true;

@@ -12,11 +12,11 @@ public class ProjectileDischarge : DischargeParent
 
     protected float distanceCovered = 0;
 
-    protected ParticleSystem pizza;
+    protected ParticleSystem particles;
 
     private void Start()
     {
-        pizza = GetComponent<ParticleSystem>();
+        particles = GetComponent<ParticleSystem>();
     }
 
     /// <summary>
@@ -95,8 +95,8 @@ public class ProjectileDischarge : DischargeParent
 
         GetComponent<SpriteRenderer>().enabled = false;
 
-        pizza.Stop();
+        particles.Stop();
 
-        Destroy(this.gameObject, pizza.main.startLifetime.constantMax);
+        Destroy(this.gameObject, particles.main.startLifetime.constantMax);
     }
 }

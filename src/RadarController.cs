@@ -195,9 +195,9 @@ public class RadarController : MonoBehaviour, ICustomPointerHandler
         // Colour follows the chosen sprite, so if two sprite fields hold the same asset, the first
         // matching case wins.
         blip.color = objectSprite switch {
-            Sprite id when id == wormholeSprite => Color.green,
-            Sprite id when id == shipObjectSprite => Color.blue,
-            Sprite id when id == systemObjectSprite => Color.red,
+            Sprite sprite when sprite == wormholeSprite => Color.green,
+            Sprite sprite when sprite == shipObjectSprite => Color.blue,
+            Sprite sprite when sprite == systemObjectSprite => Color.red,
             _ => Color.white,
         };
         return blip;

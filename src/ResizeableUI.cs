@@ -150,10 +150,10 @@ public class ResizeableUI : MonoBehaviour
         edgeCursor.ResetCursor();
     }
 
-    private void HandleHorizontalResize(PointerEventData ped, HandlerType tempType)
+    private void HandleHorizontalResize(PointerEventData ped, HandlerType handlerType)
     {
         if (Mathf.Approximately(ped.delta.x, 0)) return;
-        switch (tempType)
+        switch (handlerType)
         {
             case HandlerType.Right:
             case HandlerType.BottomRight:
@@ -166,9 +166,9 @@ public class ResizeableUI : MonoBehaviour
         }
     }
 
-    private void HandleVerticalResize(PointerEventData ped, HandlerType tempType)
+    private void HandleVerticalResize(PointerEventData ped, HandlerType handlerType)
     {
-        switch (tempType)
+        switch (handlerType)
         {
             case HandlerType.Bottom:
             case HandlerType.BottomLeft:

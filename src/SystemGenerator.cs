@@ -682,9 +682,9 @@ private bool CreateObjectFromPacket(ObjectTypes type, byte[] packet)
         {
             // A new ship is not added to dynamicObjects, matching how the player ship is kept
             // apart from other ships.
-            StarShipObject star = dynamicObjectGenerator.NewStarShipObject(obj);
-            AddEngineParticle(star.gameObject, ((ThrusterItem)ThrusterListScript.thrusters[0]).ThrusterAnimationID);
-            return star;
+            StarShipObject ship = dynamicObjectGenerator.NewStarShipObject(obj);
+            AddEngineParticle(ship.gameObject, ((ThrusterItem)ThrusterListScript.thrusters[0]).ThrusterAnimationID);
+            return ship;
         }
 
     }

@@ -105,13 +105,13 @@ public class UiHandlerScript : MonoBehaviour
     public GameObject MsgBox(int errorCode, int width = 300, int height = 150)
     {
         string body = "An error has occured. Please contact an administrator.";
-        GameObject command = Instantiate(genericUI);
+        GameObject msgBox = Instantiate(genericUI);
         // The size goes to the draggable container, not the root, so the frame and its content
         // resize together.
-        command.GetComponent<DraggableItem>().draggableContainer.sizeDelta = new Vector2(width, height);
-        command.GetComponent<MsgBox>().title.text = "Error: " + errorCode;
-        command.GetComponent<MsgBox>().body.text = body + "\n(Error code: " + errorCode + ")";
-        return command;
+        msgBox.GetComponent<DraggableItem>().draggableContainer.sizeDelta = new Vector2(width, height);
+        msgBox.GetComponent<MsgBox>().title.text = "Error: " + errorCode;
+        msgBox.GetComponent<MsgBox>().body.text = body + "\n(Error code: " + errorCode + ")";
+        return msgBox;
     }
 
 

@@ -75,25 +75,25 @@ namespace DebugStuff
         /// </summary>
         public static void Flog(string logString, AlertType alertType = AlertType.Standard)
         {
-            string color = "";
+            string prefix = "";
 
             switch (alertType)
             {
                 case AlertType.Warning:
                     {
-                        color = "[Warning] ";
+                        prefix = "[Warning] ";
                         break;
                     }
                 case AlertType.Fatal:
                     {
-                        color = "[Fatal] ";
+                        prefix = "[Fatal] ";
                         break;
                     }
             }
 
             // Prepending puts the newest line at the top of the text area without having to
             // scroll.
-            myLog = color + logString + "\n" + myLog;
+            myLog = prefix + logString + "\n" + myLog;
             // When the log grows past 5000 characters, only its first 4000 are kept. That is the
             // newest part, so the oldest lines are dropped. For example, 5010 characters are cut
             // to 4000, which leaves room for roughly another 1000 characters before the next cut.
