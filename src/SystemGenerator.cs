@@ -259,7 +259,7 @@ public class SystemGenerator : MonoBehaviour
         if (connMan.playerControl.PlayerShip != null)
         {
             connMan.playerControl.PlayerShip.transform.position = packet.pos;
-            connMan.uiHandlerScript.chatBox.ReceiveMessage("[Entering the " + packet.Name + " system]", -3);
+            connMan.uiHandlerScript.chatBox.ReceiveMessage("[Entering the " + packet.Name + " system]", (int)ChatChannel.Local);
         }
 
     }

@@ -252,7 +252,7 @@ public class UserOptions : MonoBehaviour
         SetContrast(defaultContrast);
         contrastSlider.value = defaultContrast; // Update UI slider state
 
-        SetServer(0);
+        SetServer(serverSetting);
         serverDropdown.value = serverSetting;
     }
 
